@@ -1,0 +1,121 @@
+using NativeWrapper;
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Threading;
+
+namespace NativeWrapper
+{
+	public partial class NVRUtil : IDisposable
+	{
+		public delegate void CameraListChangedEventHandler();
+
+		private CameraListChangedEventHandler m_hIPAdded;
+		private unsafe _RTL_CRITICAL_SECTION* m_pSyncLock;
+		private Thread m_monitorThread;
+		private unsafe void* m_hStop;
+		public event CameraListChangedEventHandler OnCameraListChanged
+		{
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			add
+			{
+				this.m_hIPAdded = (CameraListChangedEventHandler)Delegate.Combine(this.m_hIPAdded, value);
+			}
+			[MethodImpl(MethodImplOptions.Synchronized)]
+			remove
+			{
+				this.m_hIPAdded = (CameraListChangedEventHandler)Delegate.Remove(this.m_hIPAdded, value);
+			}
+		}
+		protected void raise_OnCameraListChanged()
+		{
+			CameraListChangedEventHandler cameraListChangedEventHandler = null;
+			// A local copy keeps a concurrent remove from turning the delegate null between the
+			// check and the call.
+			cameraListChangedEventHandler = this.m_hIPAdded;
+			if (cameraListChangedEventHandler != null)
+			{
+				cameraListChangedEventHandler();
+			}
+		}
+		private unsafe void Destroy()
+		{
+			// Must run before DeleteCriticalSection, because StopMonitor enters that same section.
+			this.StopMonitor();
+			Module1.DeleteCriticalSection(this.m_pSyncLock);
+		}
+		public unsafe void StartMonitor()
+		{
+			Module1.EnterCriticalSection(this.m_pSyncLock);
+			if (this.m_hStop == null)
+			{
+				// Manual-reset and initially unsignaled, so once set it stays signaled until
+				// StartMonitor resets it.
+				this.m_hStop = Module1.CreateEventW(0, 1, 0, 0);
+			}
+			else
+			{
+				// Clear the manual-reset event so a restart after StopMonitor does not see a stale
+				// stop signal.
+				Module1.ResetEvent(this.m_hStop);
+			}
+			if (this.m_monitorThread != null)
+			{
+				Module1.LeaveCriticalSection(this.m_pSyncLock);
+			}
+			else
+			{
+				this.m_monitorThread = new Thread(new ThreadStart(this.RegMonitorThreadProc));
+                this.m_monitorThread.IsBackground = true;
+				this.m_monitorThread.Start();
+				Module1.LeaveCriticalSection(this.m_pSyncLock);
+			}
+		}
+		public unsafe void StopMonitor()
+		{
+			Module1.EnterCriticalSection(this.m_pSyncLock);
+			if (this.m_hStop == null)
+			{
+				Module1.LeaveCriticalSection(this.m_pSyncLock);
+			}
+			else
+			{
+				Module1.SetEvent(this.m_hStop);
+				// Cleared so the next StartMonitor creates a new thread.
+				this.m_monitorThread = null;
+				Module1.LeaveCriticalSection(this.m_pSyncLock);
+			}
+		}
+		private void MyCameraListChangedEventHandler()
+		{
+		}
+		[return: MarshalAs(UnmanagedType.U1)]
+		private bool IsCamInList(List<CNVRCameraInfo> list, CNVRCameraInfo camInfo)
+		{
+			CNVRCameraInfo info = null;
+			foreach (CNVRCameraInfo cam in list)
+			{
+				info = cam;
+				// Cameras match on ip and port only.
+				if ((cam.ip == camInfo.ip) && (cam.port == camInfo.port))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool b)
+		{
+			if (b)
+			{
+				this.Destroy();
+			}
+		}
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+	}
+}
