@@ -55,7 +55,7 @@ using Microsoft.Win32;
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void* _getFiberPtrId();
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern void _amsg_exit(int p0);
@@ -64,122 +64,122 @@ using Microsoft.Win32;
 		[SuppressUnmanagedCodeSecurity]
 		public static extern void __security_init_cookie();
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+		[DllImport("KERNEL32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern void Sleep(uint p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern void zz(string p0, Exception p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern void zz(string p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern void aaa();
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern void aab(Exception p0, Exception p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern void aac(EventHandler p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern void _cexit();
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern std.locale.facet* aae(std.locale.facet* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern std.ah* aaf(std.ah* p0, std.ah* p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void aag(std.ah* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern sbyte* aah(std.ah* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void* @new(uint p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void delete(void* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void aai(void* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern void aaj(int p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern void aak(int p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern std.exception* aal(std.exception* p0, std.exception* p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void aam(std.exception* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern void abort();
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern void terminate();
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void* _encode_pointer(void* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void* _decode_pointer(void* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void* _encoded_null();
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
@@ -192,47 +192,47 @@ using Microsoft.Win32;
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern std.ah* CreateDownloadToken2(std.ah* p0, short p1, std.ah* p2);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern std.ah* aaf(std.ah* p0, sbyte* p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern std.ah* aan(std.ah* p0, std.ah* p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern std.ah* aao(std.ah* p0, std.ah* p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern std.ah* aao(std.ah* p0, sbyte* p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern uint aap(std.ah* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern std.ds* aaq(std.ds* p0, std.ds* p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void* memset(void* p0, int p1, uint p2);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern sbyte* aar(std.exception* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void* memcpy(void* p0, void* p1, uint p2);
@@ -241,32 +241,32 @@ using Microsoft.Win32;
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern std.ec* GetGvCamList(std.ec* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern std.ah* aaf(std.ah* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern std.ah* aan(std.ah* p0, sbyte* p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern std.eg* aas(std.ah* p0, std.eg* p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern std.eg* aat(std.ah* p0, std.eg* p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern uint aau(std.ah* p0, sbyte* p1, uint p2);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern sbyte* aav(std.ah* p0);
@@ -279,87 +279,87 @@ using Microsoft.Win32;
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern GvCamInfo* aaw(GvCamInfo* p0, GvCamInfo* p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern int __CxxQueryExceptionSize();
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int __CxxDetectRethrow(void* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void _CxxThrowException(void* p0, _s__ThrowInfo* p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern int toupper(int p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void __CxxUnregisterExceptionObject(void* p0, int p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int __CxxExceptionFilter(void* p0, void* p1, int p2, void* p3);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern void _invalid_parameter_noinfo();
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int __CxxRegisterExceptionObject(void* p0, void* p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern std.exception* aal(std.exception* p0, sbyte** p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern std.exception* aal(std.exception* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern uint strlen(sbyte* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern sbyte* strncat(sbyte* p0, sbyte* p1, uint p2);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern std.di* aax(std.di* p0, char* p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern std.di* aax(std.di* p0, std.di* p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void aay(std.di* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern char* aaz(std.di* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
+		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern uint aba(std.di* p0);
@@ -434,12 +434,12 @@ using Microsoft.Win32;
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int SetEvent(void* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int strncmp(sbyte* p0, sbyte* p1, uint p2);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void* abb(uint p0);
@@ -453,17 +453,17 @@ using Microsoft.Win32;
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int RegCloseKey(HKEY__* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern long _time64(long* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern void srand(uint p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern int rand();
@@ -488,112 +488,112 @@ using Microsoft.Win32;
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int RegSetValueExA(HKEY__* p0, sbyte* p1, uint p2, uint p3, byte* p4, uint p5);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void* realloc(void* p0, uint p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void* calloc(uint p0, uint p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void free(void* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern void exit(int p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int vfprintf(_iobuf* p0, sbyte* p1, sbyte* p2);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern _iobuf* __iob_func();
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int vprintf(sbyte* p0, sbyte* p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern sbyte* strdup(sbyte* p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern sbyte* strchr(sbyte* p0, int p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern void* malloc(uint p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern int isspace(int p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int _strnicmp(sbyte* p0, sbyte* p1, uint p2);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int write(int p0, void* p1, uint p2);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int* _errno();
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern sbyte* strerror(int p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int _open(sbyte* p0, int p1, int p2);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public static extern int close(int p0);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int read(int p0, void* p1, uint p2);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int strcmp(sbyte* p0, sbyte* p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int _vscprintf(sbyte* p0, sbyte* p1);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int _vsnprintf(sbyte* p0, uint p1, sbyte* p2, sbyte* p3);
 
-		[DllImport("", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
 		public unsafe static extern int vsprintf(sbyte* p0, sbyte* p1, sbyte* p2);

@@ -637,7 +637,7 @@ namespace GvDownloader
                 // The trailing separator keeps a sibling folder from matching: base
                 // "D:\rec\cam01\" does not prefix "D:\rec\cam010\x.avi", while a bare
                 // "D:\rec\cam01" would.
-                string baseFull = Path.GetFullPath(directory).TrimEnd('\\', '/') + "\\";
+                string baseFull = Path.GetFullPath(directory).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
                 string full = Path.GetFullPath(path);
                 // The length check rejects a path that resolves to the directory itself, such as
                 // an empty file name.

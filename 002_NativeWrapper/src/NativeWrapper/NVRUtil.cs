@@ -52,7 +52,7 @@ namespace NativeWrapper
 			{
 				// Manual-reset and initially unsignaled, so once set it stays signaled until
 				// StartMonitor resets it.
-				this.m_hStop = Module1.CreateEventW(0, 1, 0, 0);
+				this.m_hStop = Module1.CreateEventW(null, 1, 0, null);
 			}
 			else
 			{
