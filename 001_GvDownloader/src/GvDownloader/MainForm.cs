@@ -814,9 +814,9 @@ namespace GvDownloader
 
             Process pro = new Process();
             // ViewLog.exe is started from the NVR install folder, with this camera's storage
-            // folder (root path plus IP) as its argument.
+            // folder (root path plus IP) as its one argument, quoted for a root with spaces.
             pro.StartInfo = new ProcessStartInfo(fi.Directory.FullName + "\\ViewLog.exe",
-                ConfigFile.StorageRootPath + "\\" + device.IP);
+                "\"" + ConfigFile.StorageRootPath + "\\" + device.IP + "\"");
             pro.Start();
         }
 
