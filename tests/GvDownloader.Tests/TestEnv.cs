@@ -98,6 +98,26 @@ namespace GvDownloader.Tests
         }
 
         /// <summary>
+        /// Once a form that match accepts is shown (a modal dialog too), act runs on it.
+        /// </summary>
+        public static void WhenShown(Func<Form, bool> match, Action<Form> act)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 50;
+            timer.Tick += (sender, e) =>
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    if (!form.Visible || !match(form)) continue;
+                    timer.Dispose();
+                    act(form);
+                    return;
+                }
+            };
+            timer.Start();
+        }
+
+        /// <summary>
         /// Runs the message loop until the condition holds; fails after timeoutMs.
         /// </summary>
         public static void WaitFor(Func<bool> condition, int timeoutMs = 20000)

@@ -1,0 +1,121 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace GvDownloader.Tests
+{
+    public class RecycleTests : IDisposable
+    {
+        const long MB = 1024 * 1024;
+        string m_root = TestEnv.NewFolder();
+        bool m_mounted;
+
+        /// <summary>
+        /// The store on a 1200 MB tmpfs, so that free space can be made small. Mono's DriveInfo
+        /// sees a mount only when its source is a path.
+        /// </summary>
+        void MountSmallDisk()
+        {
+            Process mount = Process.Start("mount", "-t tmpfs -o size=1200m /gvtests " + m_root);
+            mount.WaitForExit();
+            Assert.Equal(0, mount.ExitCode);
+            m_mounted = true;
+        }
+
+        public void Dispose()
+        {
+            if (m_mounted) Process.Start("umount", m_root).WaitForExit();
+        }
+
+        string Write(string path, long size)
+        {
+            string full = Path.Combine(m_root, path);
+            Directory.CreateDirectory(Path.GetDirectoryName(full));
+            using (FileStream file = File.Create(full)) file.SetLength(size);
+            using (FileStream file = File.OpenWrite(full)) file.Write(new byte[size], 0, (int)size);
+            return full;
+        }
+
+        [Fact]
+        public void KeepDaysDeletesOnlyDateFoldersOlderThanTheDays()
+        {
+            string old = DateTime.Now.AddDays(-3).ToString("yyyyMMdd");
+            string kept = DateTime.Now.AddDays(-1).ToString("yyyyMMdd");
+            Write("127.0.4.1/cam01/" + old + "/a.avi", 10);
+            Write("127.0.4.1/aud01/" + old + "/a.wav", 10);
+            Write("127.0.4.1/cam01/" + kept + "/b.avi", 10);
+            Write("127.0.4.1/cam01/misc/c.avi", 10);
+            RecycleManager recycle = new RecycleManager();
+            recycle.RootPath = m_root;
+            recycle.EnableKeepDay = true;
+            recycle.KeepDay = 2;
+            RecycleManager.RecycleActionType done = 0;
+            recycle.OnRecycleCompleted += type => done = type;
+            recycle.Start();
+            TestEnv.WaitFor(() => done != 0);
+            recycle.Stop();
+            Assert.Equal(RecycleManager.RecycleActionType.RecycleActionKeepDay, done);
+            Assert.Equal(new[] { "/127.0.4.1/cam01/" + kept + "/b.avi", "/127.0.4.1/cam01/misc/c.avi" },
+                Directory.GetFiles(m_root, "*", SearchOption.AllDirectories).Select(f => f.Substring(m_root.Length)).OrderBy(f => f));
+            Assert.False(Directory.Exists(m_root + "/127.0.4.1/aud01/" + old));
+        }
+
+        [Fact]
+        public void SizeRecycleDeletesOldestFirstUntilThereIsRoomAgain()
+        {
+            MountSmallDisk();
+            Write("127.0.4.2/cam01/20261204/d.avi", 80 * MB);
+            Write("127.0.4.1/cam01/20261203/c.avi", 80 * MB);
+            Write("127.0.4.2/cam01/20261202/b.avi", 80 * MB);
+            Write("127.0.4.1/aud01/20261201/a.wav", 80 * MB);
+            Write("127.0.4.1/cam01/20261201/a.avi", 80 * MB);
+            RecycleManager recycle = new RecycleManager();
+            recycle.RootPath = m_root;
+            recycle.EnableSizeRecycle = true;
+            recycle.RecycleSize = 1024 * MB;
+            recycle.RecycleExtraSize = 0;
+            RecycleManager.RecycleActionType done = 0;
+            recycle.OnRecycleCompleted += type => done = type;
+            recycle.Start();
+            TestEnv.WaitFor(() => done != 0);
+            recycle.Stop();
+            // 800 MB free: deleting 20261201 gives 960 MB, 20261202 too 1040 MB, enough.
+            Assert.Equal(RecycleManager.RecycleActionType.RecycleActionSize, done);
+            Assert.Equal(new[] { "/127.0.4.1/cam01/20261203/c.avi", "/127.0.4.2/cam01/20261204/d.avi" },
+                Directory.GetFiles(m_root, "*", SearchOption.AllDirectories).Select(f => f.Substring(m_root.Length)).OrderBy(f => f));
+            Assert.False(Directory.Exists(m_root + "/127.0.4.2/cam01/20261202"));
+        }
+
+        [Fact]
+        public void LowSpacePausesTheDevicesUntilSpaceComesBack()
+        {
+            MountSmallDisk();
+            string fill = Write("fill.bin", 300 * MB);
+            TestEnv.SetCameras("127.0.4.3 8001");
+            TestEnv.WriteConfig("[Storage]\r\nStorageRootPath=" + m_root + "\r\nRecycleCheckPeriodSec=1\r\n");
+            using (MainForm form = new MainForm())
+            {
+                bool pausedWhileShown = false;
+                Form dialog = null;
+                TestEnv.WhenShown(f => f is DlgModalMessageBox, f =>
+                {
+                    dialog = f;
+                    GvDevice device = (GvDevice)((ListView)TestEnv.Get(form, "lvDevices")).Items[0].Tag;
+                    pausedWhileShown = (bool)TestEnv.Get(device, "m_pause");
+                    File.Delete(fill);
+                });
+                form.Show();
+                TestEnv.WaitFor(() => dialog != null && !dialog.Visible);
+                ListView rows = (ListView)TestEnv.Get(form, "lvDevices");
+                Assert.True(pausedWhileShown);
+                Assert.False((bool)TestEnv.Get(rows.Items[0].Tag, "m_pause"));
+                ToolStripItem freeSpace = ((StatusStrip)TestEnv.Get(form, "statusStrip1")).Items[0];
+                TestEnv.WaitFor(() => freeSpace.Text == "Free Space: 1.172 GB");
+                form.Close();
+            }
+        }
+    }
+}
