@@ -572,6 +572,9 @@ namespace GvDownloader
             }
 
             tmStatus.Enabled = false;
+            // The tray icon goes while the window still exists; on Mono a tray icon left for the
+            // finalizer hangs the exit.
+            notifyIcon1.Visible = false;
 
             if( m_exitEvent != null )
                 m_exitEvent.Set();
