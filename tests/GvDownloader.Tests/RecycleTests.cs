@@ -39,6 +39,24 @@ namespace GvDownloader.Tests
             return full;
         }
 
+        /// <summary>
+        /// Runs the recycle thread until a pass has deleted something, and gives what it did.
+        /// </summary>
+        static RecycleManager.RecycleActionType RecycleOnce(RecycleManager recycle)
+        {
+            RecycleManager.RecycleActionType done = 0;
+            recycle.OnRecycleCompleted += type => done = type;
+            recycle.Start();
+            TestEnv.WaitFor(() => done != 0);
+            recycle.Stop();
+            return done;
+        }
+
+        string[] StoredFiles()
+        {
+            return Directory.GetFiles(m_root, "*", SearchOption.AllDirectories).Select(f => f.Substring(m_root.Length)).OrderBy(f => f).ToArray();
+        }
+
         [Fact]
         public void KeepDaysDeletesOnlyDateFoldersOlderThanTheDays()
         {
@@ -52,14 +70,8 @@ namespace GvDownloader.Tests
             recycle.RootPath = m_root;
             recycle.EnableKeepDay = true;
             recycle.KeepDay = 2;
-            RecycleManager.RecycleActionType done = 0;
-            recycle.OnRecycleCompleted += type => done = type;
-            recycle.Start();
-            TestEnv.WaitFor(() => done != 0);
-            recycle.Stop();
-            Assert.Equal(RecycleManager.RecycleActionType.RecycleActionKeepDay, done);
-            Assert.Equal(new[] { "/127.0.4.1/cam01/" + kept + "/b.avi", "/127.0.4.1/cam01/misc/c.avi" },
-                Directory.GetFiles(m_root, "*", SearchOption.AllDirectories).Select(f => f.Substring(m_root.Length)).OrderBy(f => f));
+            Assert.Equal(RecycleManager.RecycleActionType.RecycleActionKeepDay, RecycleOnce(recycle));
+            Assert.Equal(new[] { "/127.0.4.1/cam01/" + kept + "/b.avi", "/127.0.4.1/cam01/misc/c.avi" }, StoredFiles());
             Assert.False(Directory.Exists(m_root + "/127.0.4.1/aud01/" + old));
         }
 
@@ -77,15 +89,9 @@ namespace GvDownloader.Tests
             recycle.EnableSizeRecycle = true;
             recycle.RecycleSize = 1024 * MB;
             recycle.RecycleExtraSize = 0;
-            RecycleManager.RecycleActionType done = 0;
-            recycle.OnRecycleCompleted += type => done = type;
-            recycle.Start();
-            TestEnv.WaitFor(() => done != 0);
-            recycle.Stop();
             // 800 MB free: deleting 20261201 gives 960 MB, 20261202 too 1040 MB, enough.
-            Assert.Equal(RecycleManager.RecycleActionType.RecycleActionSize, done);
-            Assert.Equal(new[] { "/127.0.4.1/cam01/20261203/c.avi", "/127.0.4.2/cam01/20261204/d.avi" },
-                Directory.GetFiles(m_root, "*", SearchOption.AllDirectories).Select(f => f.Substring(m_root.Length)).OrderBy(f => f));
+            Assert.Equal(RecycleManager.RecycleActionType.RecycleActionSize, RecycleOnce(recycle));
+            Assert.Equal(new[] { "/127.0.4.1/cam01/20261203/c.avi", "/127.0.4.2/cam01/20261204/d.avi" }, StoredFiles());
             Assert.False(Directory.Exists(m_root + "/127.0.4.2/cam01/20261202"));
         }
 
