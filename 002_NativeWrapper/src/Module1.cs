@@ -2306,6 +2306,7 @@ using Microsoft.Win32;
 					bool flag2 = ptr == null;
 					if (flag2)
 					{
+						Module1.close(num);
 						result = -1;
 					}
 					else

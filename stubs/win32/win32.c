@@ -222,6 +222,13 @@ int SetEvent(void *h) { return set_event(h, 1); }
 
 int ResetEvent(void *h) { return set_event(h, 0); }
 
+/* The only handles made here are events. */
+int CloseHandle(void *h)
+{
+	free(h);
+	return 1;
+}
+
 /* Waits for any one of the events (the callers never wait for all of them). */
 unsigned WaitForMultipleObjects(unsigned count, void **handles, int wait_all, unsigned ms)
 {

@@ -27,6 +27,17 @@ namespace GvDownloader.Tests
                 Nvr.Main("add 127.0.3.3 8003".Split(' '));
                 Thread.Sleep(2500);
                 Assert.Equal(2, raised);
+
+                // A restart at once leaves one monitor, which raises once a change.
+                util.StartMonitor();
+                Thread.Sleep(200);
+                util.StopMonitor();
+                util.StartMonitor();
+                Thread.Sleep(200);
+                Nvr.Main("add 127.0.3.4 8004".Split(' '));
+                TestEnv.WaitFor(() => raised == 3);
+                Thread.Sleep(2500);
+                Assert.Equal(3, raised);
             }
         }
 

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Xunit;
 
@@ -12,6 +14,12 @@ namespace GvDownloader.Tests
         const long MB = 1024 * 1024;
         string m_root = TestEnv.NewFolder();
         bool m_mounted;
+        List<string> m_errors = new List<string>();
+
+        // A thread takes the file system user of the thread that starts it: the recycle thread
+        // can so run as a user without admin rights while the test stays root.
+        [DllImport("libc")]
+        static extern int setfsuid(int uid);
 
         /// <summary>
         /// The store on a 1200 MB tmpfs, so that free space can be made small. Mono's DriveInfo
@@ -40,13 +48,17 @@ namespace GvDownloader.Tests
         }
 
         /// <summary>
-        /// Runs the recycle thread until a pass has deleted something, and gives what it did.
+        /// Runs the recycle thread, as the given user, until a pass has deleted something, and
+        /// gives what it did.
         /// </summary>
-        static RecycleManager.RecycleActionType RecycleOnce(RecycleManager recycle)
+        RecycleManager.RecycleActionType RecycleOnce(RecycleManager recycle, int user = 0)
         {
             RecycleManager.RecycleActionType done = 0;
             recycle.OnRecycleCompleted += type => done = type;
+            recycle.OnRecycleError += (folder, message) => m_errors.Add(folder.Substring(m_root.Length));
+            setfsuid(user);
             recycle.Start();
+            setfsuid(0);
             TestEnv.WaitFor(() => done != 0);
             recycle.Stop();
             return done;
@@ -66,13 +78,18 @@ namespace GvDownloader.Tests
             Write("127.0.4.1/aud01/" + old + "/a.wav", 10);
             Write("127.0.4.1/cam01/" + kept + "/b.avi", 10);
             Write("127.0.4.1/cam01/misc/c.avi", 10);
+            // A user without admin rights may delete the store but not read a folder of another.
+            Process.Start("chmod", "-R 777 " + m_root).WaitForExit();
+            Directory.CreateDirectory(m_root + "/127.0.4.0/cam01/" + old);
+            Process.Start("chmod", "000 " + m_root + "/127.0.4.0").WaitForExit();
             RecycleManager recycle = new RecycleManager();
             recycle.RootPath = m_root;
             recycle.EnableKeepDay = true;
             recycle.KeepDay = 2;
-            Assert.Equal(RecycleManager.RecycleActionType.RecycleActionKeepDay, RecycleOnce(recycle));
+            Assert.Equal(RecycleManager.RecycleActionType.RecycleActionKeepDay, RecycleOnce(recycle, 65534));
             Assert.Equal(new[] { "/127.0.4.1/cam01/" + kept + "/b.avi", "/127.0.4.1/cam01/misc/c.avi" }, StoredFiles());
             Assert.False(Directory.Exists(m_root + "/127.0.4.1/aud01/" + old));
+            Assert.Equal(new[] { "/127.0.4.0" }, m_errors);
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Xunit;
 
 namespace GvDownloader.Tests
@@ -80,6 +81,19 @@ namespace GvDownloader.Tests
                 Assert.False(File.Exists(Stored("cam01", Day1, "a1.avi")));
             }
             Assert.Empty(m_errors);
+        }
+
+        [Fact]
+        public void AutoSyncOfAMonthSyncsAtOnceAndThenWaits()
+        {
+            TestEnv.WriteCardFile(m_card, "d1/a1.avi", 100, Day1);
+            using (GvDevice device = NewDevice("[Sync]\r\nAutoSyncEnable=1\r\nAutoSyncPeriodMin=43200\r\n"))
+            {
+                device.StartAutoSync(43200 * 60);
+                WaitSynced(device, Stored("cam01", Day1, "a1.avi"));
+                Thread.Sleep(500);
+                Assert.True(((Thread)TestEnv.Get(device, "m_auto_sync_thread")).IsAlive);
+            }
         }
 
         [Fact]

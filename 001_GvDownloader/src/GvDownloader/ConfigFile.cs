@@ -20,9 +20,9 @@ namespace GvDownloader
         static object m_syncLock = new object();
 
         /// <summary>
-        /// Presence of the value under HKLM Run means start at login, whatever its data. Opening
-        /// HKLM for writing needs admin rights. On failure the getter shows a message box and
-        /// reports false.
+        /// Presence of the value under HKLM Run means start at login, whatever its data. Reading
+        /// opens the key read-only; only writing needs admin rights. On failure the getter shows a
+        /// message box and reports false.
         /// </summary>
         public static bool EnableStartOnLogin
         {
@@ -30,8 +30,9 @@ namespace GvDownloader
             {
                 try
                 {
-                    RegistryKey rk = Registry.LocalMachine.OpenSubKey(REG_START_ON_LOGIN_KEY, true);
+                    RegistryKey rk = Registry.LocalMachine.OpenSubKey(REG_START_ON_LOGIN_KEY);
                     object value = rk.GetValue("GvSDCardSync");
+                    rk.Close();
                     if (value == null)
                     {
                         return false;
@@ -61,6 +62,7 @@ namespace GvDownloader
                     {
                         rk.SetValue("GvSDCardSync", Application.ExecutablePath);
                     }
+                    rk.Close();
                 }
                 catch (Exception ex)
                 {

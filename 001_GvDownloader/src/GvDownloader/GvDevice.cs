@@ -210,14 +210,15 @@ namespace GvDownloader
         {
             while (!m_exit)
             {
-                // Replaces large periods, including the Int32.MaxValue "no auto sync" marker, so
-                // the seconds-to-milliseconds product below stays within Int32. SyncStart and
-                // StartAutoSync still wake the wait early through the event.
-                if (m_auto_sync_period_second > 365 * 24 * 3600 )// over one year;
+                // Caps periods whose milliseconds would pass Int32 (about 24.8 days), so the
+                // seconds-to-milliseconds product below stays within Int32. The Int32.MaxValue
+                // "no auto sync" marker waits with no timeout. SyncStart and StartAutoSync still
+                // wake the wait early through the event.
+                if (m_auto_sync_period_second > Int32.MaxValue / 1000 && m_auto_sync_period_second != Int32.MaxValue)
                 {
-                    m_auto_sync_period_second = 31536;
+                    m_auto_sync_period_second = Int32.MaxValue / 1000;
                 }
-                m_auto_sync_event.WaitOne( m_auto_sync_period_second * 1000);
+                m_auto_sync_event.WaitOne(m_auto_sync_period_second == Int32.MaxValue ? Timeout.Infinite : m_auto_sync_period_second * 1000);
 
                 if (m_exit) return;
 
@@ -546,7 +547,7 @@ namespace GvDownloader
                         {
                             m_last_trans_bytes += (UInt32)totalReadByte;
                             // Reduces the bytes left in the current file that GetStatus reports.
-                            if (m_cur_downloading_size >= m_last_trans_bytes)
+                            if (m_cur_downloading_size >= (UInt32)totalReadByte)
                                 m_cur_downloading_size -= (UInt32)totalReadByte;
                         }
                         m_cur_status = DEVICE_STATUS.DEVICE_STATUS_SYNC_FILE;
@@ -603,6 +604,8 @@ namespace GvDownloader
                         if (OnGvError != null) OnGvError(SYNC_ERROR.SYNC_ERROR_OTHER, webEx.Message, this);
                          bRetry = true;
                     }
+                    // Frees the connection to the device for the next request.
+                    resp.Close();
                 }
                 else
                 {

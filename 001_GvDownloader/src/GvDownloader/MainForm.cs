@@ -444,7 +444,7 @@ namespace GvDownloader
             m_recycleManager = new RecycleManager();
             // This period is set here, before Start, because the settings dialog only refreshes
             // path, day and size values, not the period.
-            m_recycleManager.RecyclePeriodSecond = (uint)ConfigFile.RecycleCheckPeriodSec;
+            m_recycleManager.RecyclePeriodSecond = (uint)m_recycle_period_sec;
         }
 
         /// <summary>
@@ -560,8 +560,8 @@ namespace GvDownloader
 
         /// <summary>
         /// Shutdown order matters. The daily timer goes first so it cannot post a new sync, then
-        /// the status timer stops, then the exit event is signalled, then recycling stops, and only
-        /// then are the devices disposed.
+        /// the status timer stops, then the exit event is signalled, then recycling and the camera
+        /// list monitor stop, and only then are the devices disposed.
         /// </summary>
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
@@ -580,6 +580,11 @@ namespace GvDownloader
                 m_exitEvent.Set();
 
             m_recycleManager.Stop();
+
+            // The camera list monitor stops before the devices go, so it posts no list change to
+            // a closed form.
+            if (m_nvrUtil != null)
+                m_nvrUtil.Dispose();
 
             foreach (ListViewItem item in lvDevices.Items)
             {

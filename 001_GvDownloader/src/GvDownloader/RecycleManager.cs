@@ -236,6 +236,9 @@ namespace GvDownloader
                 m_recycleThread.Name = "[Recycle]";
                 // A background thread does not keep the process alive on exit.
                 m_recycleThread.IsBackground = true;
+                // Gives the worker the UI culture, so any messages it produces match the rest of
+                // the program.
+                m_recycleThread.CurrentUICulture = System.Globalization.CultureInfo.CurrentUICulture;
                 m_recycleThread.Start();
             }
         }
@@ -259,9 +262,6 @@ namespace GvDownloader
 
         protected void _RecycleThreadProc()
         {
-            // Gives the worker the UI culture, so any messages it produces match the rest of the
-            // program.
-            System.Threading.Thread.CurrentThread.CurrentUICulture = System.Globalization.CultureInfo.CurrentUICulture;
             while (true)
             {
                 // With no root set, polls every second without reading the stop event. Stop then
@@ -357,7 +357,7 @@ namespace GvDownloader
             bool isDirDeleted = false;
             // Expected layout: root / year / date / dated folder. Only the third level is compared
             // and deleted.
-            foreach (DirectoryInfo diYear in rootDir.GetDirectories())
+            foreach (DirectoryInfo diYear in _GetDirectories(rootDir))
             {
                 if (!diYear.Exists)
                     continue;
@@ -365,9 +365,9 @@ namespace GvDownloader
                 if (m_recycleStopEvent.WaitOne(0))
                     break;
 
-                foreach (DirectoryInfo diDate in diYear.GetDirectories())
+                foreach (DirectoryInfo diDate in _GetDirectories(diYear))
                 {
-                    foreach (DirectoryInfo diTarget in diDate.GetDirectories())
+                    foreach (DirectoryInfo diTarget in _GetDirectories(diDate))
                     {
                         if (!diTarget.Exists)
                             continue;
@@ -523,7 +523,7 @@ namespace GvDownloader
             // Removes third-level folders left with no files and no subfolders after the deletions
             // above.
             DirectoryInfo di = new DirectoryInfo(deadFolderPath);
-            foreach (DirectoryInfo diDate in di.GetDirectories())
+            foreach (DirectoryInfo diDate in _GetDirectories(di))
             {
                 if (!diDate.Exists)
                     continue;
@@ -531,9 +531,9 @@ namespace GvDownloader
                 if(m_recycleStopEvent.WaitOne(0))
                     break;
 
-                foreach (DirectoryInfo diTarget in diDate.GetDirectories())
+                foreach (DirectoryInfo diTarget in _GetDirectories(diDate))
                 {
-                    foreach (DirectoryInfo diChild in diTarget.GetDirectories())
+                    foreach (DirectoryInfo diChild in _GetDirectories(diTarget))
                     {
                         try
                         {
@@ -554,6 +554,26 @@ namespace GvDownloader
             // Completion is reported only if at least one file was removed.
             if (isFileDeleted && OnRecycleCompleted != null)
                 OnRecycleCompleted(RecycleActionType.RecycleActionSize);
+        }
+
+        /// <summary>
+        /// The subfolders of dir. A folder that is gone or denied by the time it is read is
+        /// reported and gives none, so the scan moves on.
+        /// </summary>
+        private DirectoryInfo[] _GetDirectories(DirectoryInfo dir)
+        {
+            try
+            {
+                return dir.GetDirectories();
+            }
+            catch (Exception ex)
+            {
+                if (OnRecycleError != null)
+                {
+                    OnRecycleError(dir.FullName, ex.Message);
+                }
+                return new DirectoryInfo[0];
+            }
         }
     }
 }

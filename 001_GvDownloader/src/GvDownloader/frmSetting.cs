@@ -323,7 +323,8 @@ namespace GvDownloader
             ConfigFile.SyncAtTimeValue = dtpSyncAtTime.Value;
             ConfigFile.MaxDownloadSpeedKB = (UInt32)numMaxDownloadSpeed.Value;
             ConfigFile.DownloadAudio = chkDownloadAudio.Checked;
-            ConfigFile.EnableStartOnLogin = chkStartOnLogin.Checked;
+            // Written only when changed, since writing the Run key needs admin rights.
+            if (chkStartOnLogin.Checked != ConfigFile.EnableStartOnLogin) ConfigFile.EnableStartOnLogin = chkStartOnLogin.Checked;
 
             this.DialogResult = DialogResult.OK;
         }

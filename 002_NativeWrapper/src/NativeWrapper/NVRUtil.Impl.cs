@@ -114,6 +114,7 @@ namespace NativeWrapper
 			{
 				status = ex.Status;
 				strAdditionInfo = ex.Message;
+				if (ex.Response != null) ex.Response.Close();
 			}
 			catch (Exception ex)
 			{

@@ -43,7 +43,12 @@ namespace NativeWrapper
 		{
 			// Must run before DeleteCriticalSection, because StopMonitor enters that same section.
 			this.StopMonitor();
+			if (this.m_hStop != null)
+			{
+				Module1.CloseHandle(this.m_hStop);
+			}
 			Module1.DeleteCriticalSection(this.m_pSyncLock);
+			Marshal.FreeHGlobal((IntPtr)this.m_pSyncLock);
 		}
 		public unsafe void StartMonitor()
 		{
@@ -82,7 +87,12 @@ namespace NativeWrapper
 			else
 			{
 				Module1.SetEvent(this.m_hStop);
-				// Cleared so the next StartMonitor creates a new thread.
+				// Waits for the thread to see the stop signal before a later StartMonitor can reset
+				// it, then clears it so the next StartMonitor creates a new thread.
+				if (this.m_monitorThread != null)
+				{
+					this.m_monitorThread.Join();
+				}
 				this.m_monitorThread = null;
 				Module1.LeaveCriticalSection(this.m_pSyncLock);
 			}
