@@ -198,7 +198,7 @@ namespace GvDownloader
             {
                 // The timer fires every 1000 ms, so the bytes counted since the last tick are the
                 // speed in bytes per second.
-                m_trans_speed = (UInt32)(m_last_trans_bytes / 1);
+                m_trans_speed = (UInt32)m_last_trans_bytes;
                 m_last_trans_bytes = 0; 
             }
             // 0 means no limit. Otherwise the KB setting becomes bytes per timer tick, for example
@@ -452,7 +452,7 @@ namespace GvDownloader
             String url = String.Format("http://{0}:{1}{2}", m_ip, m_http_port, strDownloadURL);
 
             // create directory
-            string save_directory = String.Format("{0}\\{1}\\{2}\\{3}", ConfigFile.StorageRootPath, m_ip, file.IsAuido? String.Format("aud{0:00}", file.CamIndexOneBased) : String.Format("cam{0:00}", file.CamIndexOneBased), String.Format("{0:0000}{1:00}{2:00}", file.FileTime.Year, file.FileTime.Month, file.FileTime.Day));
+            string save_directory = String.Format("{0}\\{1}\\{2}\\{3}", ConfigFile.StorageRootPath, m_ip, file.IsAudio? String.Format("aud{0:00}", file.CamIndexOneBased) : String.Format("cam{0:00}", file.CamIndexOneBased), String.Format("{0:0000}{1:00}{2:00}", file.FileTime.Year, file.FileTime.Month, file.FileTime.Day));
             // A file name that resolves outside its dated folder, for example one containing
             // "..\", is dropped without retry, because the same name would fail again.
             if (!IsPathInsideDirectory(save_directory, save_directory + "\\" + file.FileName))

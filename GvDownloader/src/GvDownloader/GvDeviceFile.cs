@@ -23,7 +23,7 @@ namespace GvDownloader
         public string FileName { get { return m_fileName; } }
         public UInt64 FileSize { get { return m_fileSize; } }
         public DateTime FileTime { get { return m_fileTime; } }
-        public bool IsAuido { get { return m_isAudio; } }
+        public bool IsAudio { get { return m_isAudio; } }
         public int CamIndexOneBased { get { return m_camIndexOneBased; } }
 
         public GvDeviceFile(CDeviceFile file)

@@ -610,20 +610,20 @@ namespace GvDownloader
 
             if( size >= (1024*1024*1024) )
             {
-                float conv_size = (float)size;
-                conv_size /= (float)1073741824;
+                float conv_size = size;
+                conv_size /= 1073741824;
                 strSize = string.Format("{0:.000} GB", conv_size);
             }
             else if( size >= (1024*1024) )
             {
-                float conv_size = (float)size;
-                conv_size /= (float)1048576;
+                float conv_size = size;
+                conv_size /= 1048576;
                 strSize = string.Format("{0:.000} MB", conv_size);
             }
             else if( size >= 1024 )
             {
-                float conv_size = (float)size;
-                conv_size /= (float)1024;
+                float conv_size = size;
+                conv_size /= 1024;
                 strSize = string.Format("{0:.000} KB", conv_size);
             }
             else
@@ -741,7 +741,7 @@ namespace GvDownloader
                     item.SubItems[1].Text = GetFormatedBytesString(status.unsync_file_size);
                     item.SubItems[2].Text = status.unsync_file_count.ToString();
                     item.SubItems[3].Text = GetFormatedBytesString(status.dl_speed) + "/sec";
-                    total_download_speed += (Int64)status.dl_speed;
+                    total_download_speed += status.dl_speed;
 
                     switch (status.device_status)
                     {

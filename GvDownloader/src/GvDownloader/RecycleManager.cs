@@ -134,7 +134,7 @@ namespace GvDownloader
             {
                 // The bound is computed in int. 1024 * 1024 * 1024 = 1073741824 still fits, so 1
                 // GB is the smallest value accepted.
-                if (value < (Int64)(1024 * 1024 * 1024))
+                if (value < 1024 * 1024 * 1024)
                     throw new ArgumentOutOfRangeException("Recycle size is smaller than 1GB");
                 lock (m_dataLock)
                 {
@@ -154,7 +154,7 @@ namespace GvDownloader
             }
             set
             {
-                if (value < (Int64)(1024 * 1024 * 1024))
+                if (value < 1024 * 1024 * 1024)
                     throw new ArgumentOutOfRangeException("Disk min size is less than 1GB");
                 lock (m_dataLock)
                 {

@@ -62,16 +62,7 @@ namespace Ini
 		{
 			if (Value == null)
 				return;
-			IntPtr unmanagedPointer = IntPtr.Zero;
-
-			try
-			{
-				unmanagedPointer = Marshal.AllocHGlobal(Value.Length);
-			}
-			catch (OutOfMemoryException oomex)
-			{
-				throw;
-			}
+			IntPtr unmanagedPointer = Marshal.AllocHGlobal(Value.Length);
 			Marshal.Copy(Value, 0, unmanagedPointer, Value.Length);
 			WritePrivateProfileStruct(Section, Key, unmanagedPointer, (uint)Value.Length, this.path);
 			// The unmanaged buffer is released only after the native call has finished with it.
@@ -88,7 +79,7 @@ namespace Ini
 			// Values longer than the 255-character buffer come back truncated. A missing key
 			// returns the empty default.
 			StringBuilder temp = new StringBuilder(255);
-			int i = GetPrivateProfileString(Section, Key, "", temp, 255, this.path);
+			GetPrivateProfileString(Section, Key, "", temp, 255, this.path);
 			return temp.ToString();
 		}
 		/// <summary>
@@ -96,16 +87,7 @@ namespace Ini
 		/// </summary>
 		public bool IniReadValue(string Section, string Key, byte[] value)
 		{
-			IntPtr unmanagedPointer = IntPtr.Zero;
-
-			try
-			{
-				unmanagedPointer = Marshal.AllocHGlobal(value.Length);
-			}
-			catch (OutOfMemoryException oomex)
-			{
-				throw;
-			}
+			IntPtr unmanagedPointer = Marshal.AllocHGlobal(value.Length);
 			int result = GetPrivateProfileStruct(Section, Key, unmanagedPointer, value.Length, this.path);
 			if (result > 0)
 			{
@@ -114,7 +96,7 @@ namespace Ini
 			Marshal.FreeHGlobal(unmanagedPointer);
 
 			// Returns false when the native read reports zero, leaving value unchanged.
-			return result == 0 ? false : true;
+			return result != 0;
 		}
 
 	}

@@ -11,7 +11,7 @@ namespace NativeWrapper
 	{
 		public delegate void CameraListChangedEventHandler();
 
-		private CameraListChangedEventHandler m_hIPAdded;
+		private CameraListChangedEventHandler m_hCameraListChanged;
 		private unsafe _RTL_CRITICAL_SECTION* m_pSyncLock;
 		private Thread m_monitorThread;
 		private unsafe void* m_hStop;
@@ -20,20 +20,19 @@ namespace NativeWrapper
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				this.m_hIPAdded = (CameraListChangedEventHandler)Delegate.Combine(this.m_hIPAdded, value);
+				this.m_hCameraListChanged = (CameraListChangedEventHandler)Delegate.Combine(this.m_hCameraListChanged, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				this.m_hIPAdded = (CameraListChangedEventHandler)Delegate.Remove(this.m_hIPAdded, value);
+				this.m_hCameraListChanged = (CameraListChangedEventHandler)Delegate.Remove(this.m_hCameraListChanged, value);
 			}
 		}
 		protected void raise_OnCameraListChanged()
 		{
-			CameraListChangedEventHandler cameraListChangedEventHandler = null;
 			// A local copy keeps a concurrent remove from turning the delegate null between the
 			// check and the call.
-			cameraListChangedEventHandler = this.m_hIPAdded;
+			CameraListChangedEventHandler cameraListChangedEventHandler = this.m_hCameraListChanged;
 			if (cameraListChangedEventHandler != null)
 			{
 				cameraListChangedEventHandler();
@@ -103,10 +102,8 @@ namespace NativeWrapper
 		[return: MarshalAs(UnmanagedType.U1)]
 		private bool IsCamInList(List<CNVRCameraInfo> list, CNVRCameraInfo camInfo)
 		{
-			CNVRCameraInfo info = null;
 			foreach (CNVRCameraInfo cam in list)
 			{
-				info = cam;
 				// Cameras match on ip and port only.
 				if ((cam.ip == camInfo.ip) && (cam.port == camInfo.port))
 				{
@@ -115,9 +112,9 @@ namespace NativeWrapper
 			}
 			return false;
 		}
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool b)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (b)
+			if (disposing)
 			{
 				this.Destroy();
 			}
