@@ -7,39 +7,39 @@ using System.Security;
 	/// </summary>
 	internal partial class Module1
 	{
-		internal static int iy;
+		internal static int appDomainCount;
 
-		internal static bool iv;
+		internal static bool defaultDomainInitializedPerProcess;
 
-		internal static bool ix;
+		internal static bool defaultDomainInitializedNative;
 
-		internal static bool iw;
+		internal static bool defaultDomainNeedsUninitialization;
 
-		internal static bool jg;
+		internal static bool defaultDomainRanNativeStartup;
 
-		internal static unsafe std._Fac_node* lc;
+		internal static unsafe std._Fac_node* _Fac_head;
 
-		internal static uint mn;
+		internal static uint __exit_list_size;
 
-		internal static unsafe delegate*<void>* mo;
+		internal static unsafe delegate*<void>* __onexitbegin_m;
 
-		internal static unsafe delegate*<void>* mp;
+		internal static unsafe delegate*<void>* __onexitend_m;
 
-		internal static int pp;
+		internal static int _debug;
 
-		internal static int pq;
+		internal static int _syslog;
 
-		internal static int qv;
+		internal static int json_object_double_to_json_string_fn;
 
-		internal static int qw;
+		internal static int json_object_int_to_json_string_fn;
 
-		internal static int qx;
+		internal static int json_object_boolean_to_json_string_fn;
 
-		internal static int qy;
+		internal static int json_object_generic_delete_fn;
 
-		internal static int rc;
+		internal static int json_object_string_delete_fn;
 
-		internal static int rd;
+		internal static int json_object_string_to_json_string_fn;
 
 		internal static uint __native_dllmain_reason;
 
@@ -49,63 +49,63 @@ using System.Security;
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
-		public static extern bool ti();
+		public static extern bool DefaultDomainHasPerProcess();
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
-		public static extern bool tj();
+		public static extern bool DefaultDomainHasNative();
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
-		public static extern void tn();
+		public static extern void DefaultDomainInitialize();
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern void ub(c.LanguageSupport* p0);
+		public unsafe static extern void LanguageSupportInitialize(crt.LanguageSupport* p0);
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
-		public static extern void ue();
+		public static extern void UninitializeLastDomain();
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern void vg(std._Fac_node* p0);
+		public unsafe static extern void FacNodeDtor(std._Fac_node* p0);
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
-		public static extern void vo(object p0);
+		public static extern void StoreLockObject(object p0);
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
-		public static extern object vp();
+		public static extern object GetLockObject();
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
-		public static extern void vq();
+		public static extern void FreeLockHandle();
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern std._Container_base_aux* wh(std._Iterator_base_aux* p0);
+		public unsafe static extern std._Container_base_aux* IteratorGetContainer(std._Iterator_base_aux* p0);
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern void wx(std.ep* p0);
+		public unsafe static extern void ListBaseDtor(std.ep* p0);
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern std.eo._Node* xx(uint p0, std.eo._Node* p1);
+		public unsafe static extern std._List_val._Node* AllocateNodes(uint p0, std._List_val._Node* p1);
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern void yb(GvCamInfo* p0, GvCamInfo* p1);
+		public unsafe static extern void GvCamInfoCopyCtor(GvCamInfo* p0, GvCamInfo* p1);
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern std._Aux_cont* ye(uint p0, std._Aux_cont* p1);
+		public unsafe static extern std._Aux_cont* AllocateAuxConts(uint p0, std._Aux_cont* p1);
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern void yt(std.et* p0, int p1);
+		public unsafe static extern void StringConstIteratorAdvance(std.string_const_iterator* p0, int p1);
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]

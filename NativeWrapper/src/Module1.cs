@@ -19,22 +19,22 @@ using Microsoft.Win32;
 		internal static int uninitialized;
 
 		[FixedAddressValueType]
-		internal static c.Progress.State initializedPerAppDomain;
+		internal static crt.Progress.State initializedPerAppDomain;
 
 		[FixedAddressValueType]
 		internal static bool isDefaultDomain;
 
 		[FixedAddressValueType]
-		internal static c.Progress.State initializedNative;
+		internal static crt.Progress.State initializedNative;
 
 		[FixedAddressValueType]
 		internal static int initialized;
 
 		[FixedAddressValueType]
-		internal static c.Progress.State initializedVtables;
+		internal static crt.Progress.State initializedVtables;
 
 		[FixedAddressValueType]
-		internal static c.Progress.State initializedPerProcess;
+		internal static crt.Progress.State initializedPerProcess;
 
 		[FixedAddressValueType]
 		internal static uint __exit_list_size_app_domain;
@@ -72,12 +72,12 @@ using Microsoft.Win32;
 		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public static extern void zz(string p0, Exception p1);
+		public static extern void ThrowModuleLoadException(string p0, Exception p1);
 
 		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public static extern void zz(string p0);
+		public static extern void ThrowModuleLoadException(string p0);
 
 		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
@@ -87,12 +87,12 @@ using Microsoft.Win32;
 		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public static extern void aab(Exception p0, Exception p1);
+		public static extern void ThrowNestedModuleLoadException(Exception p0, Exception p1);
 
 		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public static extern void aac(EventHandler p0);
+		public static extern void RegisterModuleUninitializer(EventHandler p0);
 
 		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
@@ -107,17 +107,17 @@ using Microsoft.Win32;
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern std.ah* aaf(std.ah* p0, std.ah* p1);
+		public unsafe static extern std.@string* aaf(std.@string* p0, std.@string* p1);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern void aag(std.ah* p0);
+		public unsafe static extern void StringDtor(std.@string* p0);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern sbyte* aah(std.ah* p0);
+		public unsafe static extern sbyte* StringCStr(std.@string* p0);
 
 		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
@@ -137,12 +137,12 @@ using Microsoft.Win32;
 		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public static extern void aaj(int p0);
+		public static extern void _lock(int p0);
 
 		[DllImport("msvcrt.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public static extern void aak(int p0);
+		public static extern void _unlock(int p0);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
@@ -186,36 +186,36 @@ using Microsoft.Win32;
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern std.ah* CreateFileListToken2(std.ah* p0, std.ah* p1);
+		public unsafe static extern std.@string* CreateFileListToken2(std.@string* p0, std.@string* p1);
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern std.ah* CreateDownloadToken2(std.ah* p0, short p1, std.ah* p2);
+		public unsafe static extern std.@string* CreateDownloadToken2(std.@string* p0, short p1, std.@string* p2);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern std.ah* aaf(std.ah* p0, sbyte* p1);
+		public unsafe static extern std.@string* aaf(std.@string* p0, sbyte* p1);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern std.ah* aan(std.ah* p0, std.ah* p1);
+		public unsafe static extern std.@string* aan(std.@string* p0, std.@string* p1);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern std.ah* aao(std.ah* p0, std.ah* p1);
+		public unsafe static extern std.@string* aao(std.@string* p0, std.@string* p1);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern std.ah* aao(std.ah* p0, sbyte* p1);
+		public unsafe static extern std.@string* aao(std.@string* p0, sbyte* p1);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern uint aap(std.ah* p0);
+		public unsafe static extern uint aap(std.@string* p0);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
@@ -239,37 +239,37 @@ using Microsoft.Win32;
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern std.ec* GetGvCamList(std.ec* p0);
+		public unsafe static extern std.list* GetGvCamList(std.list* p0);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern std.ah* aaf(std.ah* p0);
+		public unsafe static extern std.@string* aaf(std.@string* p0);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern std.ah* aan(std.ah* p0, sbyte* p1);
+		public unsafe static extern std.@string* aan(std.@string* p0, sbyte* p1);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern std.eg* aas(std.ah* p0, std.eg* p1);
+		public unsafe static extern std.string_iterator* aas(std.@string* p0, std.string_iterator* p1);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern std.eg* aat(std.ah* p0, std.eg* p1);
+		public unsafe static extern std.string_iterator* aat(std.@string* p0, std.string_iterator* p1);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern uint aau(std.ah* p0, sbyte* p1, uint p2);
+		public unsafe static extern uint aau(std.@string* p0, sbyte* p1, uint p2);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern sbyte* aav(std.ah* p0);
+		public unsafe static extern sbyte* aav(std.@string* p0);
 
 		[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 		[SuppressUnmanagedCodeSecurity]
@@ -342,27 +342,27 @@ using Microsoft.Win32;
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern std.di* aax(std.di* p0, char* p1);
+		public unsafe static extern std.wstring* aax(std.wstring* p0, char* p1);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern std.di* aax(std.di* p0, std.di* p1);
+		public unsafe static extern std.wstring* aax(std.wstring* p0, std.wstring* p1);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern void aay(std.di* p0);
+		public unsafe static extern void aay(std.wstring* p0);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern char* aaz(std.di* p0);
+		public unsafe static extern char* aaz(std.wstring* p0);
 
 		[DllImport("msvcp90.dll", SetLastError = true, CallingConvention = CallingConvention.ThisCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
 		[SuppressUnmanagedCodeSecurity]
-		public unsafe static extern uint aba(std.di* p0);
+		public unsafe static extern uint aba(std.wstring* p0);
 
 		[DllImport("KERNEL32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
 		[MethodImpl(MethodImplOptions.Unmanaged)]
@@ -653,13 +653,13 @@ using Microsoft.Win32;
 		[return: MarshalAs(UnmanagedType.U1)]
 		internal static bool NeedsInitialization()
 		{
-			return (Module1.ti() && !Module1.iv) || (Module1.tj() && !Module1.ix && Module1.__native_startup_state == __enative_startup_state.__uninitialized);
+			return (Module1.DefaultDomainHasPerProcess() && !Module1.defaultDomainInitializedPerProcess) || (Module1.DefaultDomainHasNative() && !Module1.defaultDomainInitializedNative && Module1.__native_startup_state == __enative_startup_state.__uninitialized);
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		internal static bool NeedsUninitialization()
 		{
-			return Module1.iw;
+			return Module1.defaultDomainNeedsUninitialization;
 		}
 
 		internal static void ResetInitialized()
@@ -679,35 +679,35 @@ using Microsoft.Win32;
 
 		internal static void ResetInitializedVtables()
 		{
-			Module1.initializedVtables = c.Progress.State.BeforeRead;
+			Module1.initializedVtables = crt.Progress.State.BeforeRead;
 		}
 
 		internal static void ResetInitializedNative()
 		{
-			Module1.initializedNative = c.Progress.State.BeforeRead;
+			Module1.initializedNative = crt.Progress.State.BeforeRead;
 		}
 
 		internal static void ResetInitializedPerProcess()
 		{
-			Module1.initializedPerProcess = c.Progress.State.BeforeRead;
+			Module1.initializedPerProcess = crt.Progress.State.BeforeRead;
 		}
 
 		internal static void ResetInitializedPerAppDomain()
 		{
-			Module1.initializedPerAppDomain = c.Progress.State.BeforeRead;
+			Module1.initializedPerAppDomain = crt.Progress.State.BeforeRead;
 		}
 
-		internal unsafe static void InitializeDefaultAppDomain(c.LanguageSupport* b)
+		internal unsafe static void InitializeDefaultAppDomain(crt.LanguageSupport* b)
 		{
-			Module1.GcRootAssign((h*)b, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-			Module1.tn();
+			Module1.GcRootAssign((gcroot*)b, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+			Module1.DefaultDomainInitialize();
 		}
 
 		[DebuggerStepThrough]
-		internal unsafe static void InitializeUninitializer(c.LanguageSupport* b)
+		internal unsafe static void InitializeUninitializer(crt.LanguageSupport* b)
 		{
-			Module1.GcRootAssign((h*)b, "The C++ module failed to load during registration for the unload events.\n");
-			Module1.aac(new EventHandler(Module1.DomainUnload));
+			Module1.GcRootAssign((gcroot*)b, "The C++ module failed to load during registration for the unload events.\n");
+			Module1.RegisterModuleUninitializer(new EventHandler(Module1.DomainUnload));
 		}
 
 		internal static void UninitializeAppDomain()
@@ -718,19 +718,20 @@ using Microsoft.Win32;
 		/// <summary>
 		/// The exit callbacks run before any flag is cleared. Resetting __native_startup_state to
 		/// __uninitialized makes NeedsInitialization report true again for a later load. _cexit
-		/// runs only when jg is set, and clearing jg keeps it from running twice.
+		/// runs only when defaultDomainRanNativeStartup is set, and clearing
+		/// defaultDomainRanNativeStartup keeps it from running twice.
 		/// </summary>
 		internal unsafe static int UninitializeDefaultDomain(void* cookie)
 		{
 			Module1._exit_callback();
-			Module1.iv = false;
-			if (Module1.jg)
+			Module1.defaultDomainInitializedPerProcess = false;
+			if (Module1.defaultDomainRanNativeStartup)
 			{
 				Module1._cexit();
 				Module1.__native_startup_state = __enative_startup_state.__uninitialized;
-				Module1.jg = false;
+				Module1.defaultDomainRanNativeStartup = false;
 			}
-			Module1.ix = false;
+			Module1.defaultDomainInitializedNative = false;
 			return 0;
 		}
 
@@ -744,58 +745,59 @@ using Microsoft.Win32;
 		{
 			if (Module1.initialized != 0 && Interlocked.Exchange(ref Module1.uninitialized, 1) == 0)
 			{
-				// The count is taken before the exit callbacks run. Only the domain that brings iy
-				// to zero goes on to call ue.
-				bool flag = Interlocked.Decrement(ref Module1.iy) == 0;
+				// The count is taken before the exit callbacks run. Only the domain that brings
+				// appDomainCount to zero goes on to call UninitializeLastDomain.
+				bool flag = Interlocked.Decrement(ref Module1.appDomainCount) == 0;
 				Module1._app_exit_callback();
 				if (flag)
 				{
-					Module1.ue();
+					Module1.UninitializeLastDomain();
 				}
 			}
 		}
 
 		/// <summary>
-		/// Errors raised while cleaning up are handed to aab together with the exception that
-		/// caused the cleanup, instead of replacing it. The second catch also covers throws that
-		/// are not Exception objects.
+		/// Errors raised while cleaning up are handed to ThrowNestedModuleLoadException together
+		/// with the exception that caused the cleanup, instead of replacing it. The second catch
+		/// also covers throws that are not Exception objects.
 		/// </summary>
 		[DebuggerStepThrough]
 		[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-		internal unsafe static void Cleanup(c.LanguageSupport* b, Exception innerException)
+		internal unsafe static void Cleanup(crt.LanguageSupport* b, Exception innerException)
 		{
 			try
 			{
-				bool flag = Interlocked.Decrement(ref Module1.iy) == 0;
+				bool flag = Interlocked.Decrement(ref Module1.appDomainCount) == 0;
 				Module1.UninitializeAppDomain();
 				if (flag)
 				{
-					Module1.ue();
+					Module1.UninitializeLastDomain();
 				}
 			}
 			catch (Exception exc)
 			{
-				Module1.aab(innerException, exc);
+				Module1.ThrowNestedModuleLoadException(innerException, exc);
 			}
 			catch
 			{
-				Module1.aab(innerException, null);
+				Module1.ThrowNestedModuleLoadException(innerException, null);
 			}
 		}
 
 		/// <summary>
-		/// The failure message stored in the root is passed to zz if anything throws. The later
-		/// stages overwrite it, so the message names the last stage that was reached.
+		/// The failure message stored in the root is passed to ThrowModuleLoadException if anything
+		/// throws. The later stages overwrite it, so the message names the last stage that was
+		/// reached.
 		/// </summary>
 		[DebuggerStepThrough]
 		[ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-		internal unsafe static void InitializeLanguageSupport(c.LanguageSupport* b)
+		internal unsafe static void InitializeLanguageSupport(crt.LanguageSupport* b)
 		{
 			bool flag = false;
 			RuntimeHelpers.PrepareConstrainedRegions();
 			try
 			{
-				Module1.GcRootAssign((h*)b, "The C++ module failed to load.\n");
+				Module1.GcRootAssign((gcroot*)b, "The C++ module failed to load.\n");
 				// The increment sits in the finally of an empty try so that a thread abort cannot
 				// separate it from setting flag. Cleanup undoes the count only when the increment
 				// really happened.
@@ -805,10 +807,10 @@ using Microsoft.Win32;
 				}
 				finally
 				{
-					Interlocked.Increment(ref Module1.iy);
+					Interlocked.Increment(ref Module1.appDomainCount);
 					flag = true;
 				}
-				Module1.ub(b);
+				Module1.LanguageSupportInitialize(b);
 			}
 			catch (Exception innerException)
 			{
@@ -816,7 +818,7 @@ using Microsoft.Win32;
 				{
 					Module1.Cleanup(b, innerException);
 				}
-				Module1.zz(Module1.GcRootGet((h*)b), innerException);
+				Module1.ThrowModuleLoadException(Module1.GcRootGet((gcroot*)b), innerException);
 			}
 			catch
 			{
@@ -824,19 +826,19 @@ using Microsoft.Win32;
 				{
 					Module1.Cleanup(b, null);
 				}
-				Module1.zz(Module1.GcRootGet((h*)b), null);
+				Module1.ThrowModuleLoadException(Module1.GcRootGet((gcroot*)b), null);
 			}
 		}
 
-		internal unsafe static c.LanguageSupport* LanguageSupportCtor(c.LanguageSupport* b)
+		internal unsafe static crt.LanguageSupport* LanguageSupportCtor(crt.LanguageSupport* b)
 		{
-			Module1.GcRootCtor((h*)b);
+			Module1.GcRootCtor((gcroot*)b);
 			return b;
 		}
 
-		internal unsafe static void LanguageSupportDtor(c.LanguageSupport* b)
+		internal unsafe static void LanguageSupportDtor(crt.LanguageSupport* b)
 		{
-			Module1.GcRootDtor((h*)b);
+			Module1.GcRootDtor((gcroot*)b);
 		}
 
 		/// <summary>
@@ -845,7 +847,7 @@ using Microsoft.Win32;
 		/// the same four-byte layout.
 		/// </summary>
 		[DebuggerStepThrough]
-		internal unsafe static h* GcRootCtor(h* b)
+		internal unsafe static gcroot* GcRootCtor(gcroot* b)
 		{
 			GCHandle gchandle = GCHandle.Alloc(null);
 			*(int*)b = ((IntPtr)gchandle).ToInt32();
@@ -853,7 +855,7 @@ using Microsoft.Win32;
 		}
 
 		[DebuggerStepThrough]
-		internal unsafe static void GcRootDtor(h* b)
+		internal unsafe static void GcRootDtor(gcroot* b)
 		{
 			IntPtr o = new IntPtr(*(int*)b);
 			GCHandle gchandle = (GCHandle)o;
@@ -862,7 +864,7 @@ using Microsoft.Win32;
 		}
 
 		[DebuggerStepThrough]
-		internal unsafe static h* GcRootAssign(h* b, string t)
+		internal unsafe static gcroot* GcRootAssign(gcroot* b, string t)
 		{
 			IntPtr o = new IntPtr(*(int*)b);
 			GCHandle gchandle = (GCHandle)o;
@@ -870,7 +872,7 @@ using Microsoft.Win32;
 			return b;
 		}
 
-		internal unsafe static string GcRootGet(h* b)
+		internal unsafe static string GcRootGet(gcroot* b)
 		{
 			IntPtr o = new IntPtr(*(int*)b);
 			GCHandle gchandle = (GCHandle)o;
@@ -887,18 +889,18 @@ using Microsoft.Win32;
 		}
 
 		/// <summary>
-		/// The message string of the exception sits 12 bytes into the object, and aah reads it from
-		/// there.
+		/// The message string of the exception sits 12 bytes into the object, and StringCStr reads
+		/// it from there.
 		/// </summary>
 		internal unsafe static sbyte* LogicErrorWhat(std.logic_error* b)
 		{
-			sbyte* result = Module1.aah((std.ah*)((byte*)b + 12));
+			sbyte* result = Module1.StringCStr((std.@string*)((byte*)b + 12));
 			return result;
 		}
 
 		internal unsafe static sbyte* RuntimeErrorWhat(std.runtime_error* b)
 		{
-			sbyte* result = Module1.aah((std.ah*)((byte*)b + 12));
+			sbyte* result = Module1.StringCStr((std.@string*)((byte*)b + 12));
 			return result;
 		}
 
@@ -925,8 +927,8 @@ using Microsoft.Win32;
 		}
 
 		/// <summary>
-		/// aaj and aak bracket the walk. aaj is called in the finally of an empty try, so aak runs
-		/// only when aaj did.
+		/// _lock and _unlock bracket the walk. _lock is called in the finally of an empty try, so
+		/// _unlock runs only when _lock did.
 		/// </summary>
 		internal unsafe static void _Fac_tidy_m()
 		{
@@ -943,15 +945,15 @@ using Microsoft.Win32;
 				}
 				finally
 				{
-					Module1.aaj(num);
+					Module1._lock(num);
 					flag = true;
 				}
-				while (Module1.lc != null)
+				while (Module1._Fac_head != null)
 				{
-					// The head is advanced before the old node is deleted, so lc never points at
-					// freed memory.
-					ptr = Module1.lc;
-					Module1.lc = (std._Fac_node*)(*(int*)Module1.lc);
+					// The head is advanced before the old node is deleted, so _Fac_head never
+					// points at freed memory.
+					ptr = Module1._Fac_head;
+					Module1._Fac_head = (std._Fac_node*)(*(int*)Module1._Fac_head);
 					Module1.FacNodeDelete(ptr, 1U);
 				}
 			}
@@ -959,17 +961,17 @@ using Microsoft.Win32;
 			{
 				if (flag)
 				{
-					Module1.aak(num);
+					Module1._unlock(num);
 				}
 			}
 		}
 
 		/// <summary>
-		/// Bit 0 of d chooses whether the node's memory is freed after vg runs.
+		/// Bit 0 of d chooses whether the node's memory is freed after FacNodeDtor runs.
 		/// </summary>
 		internal unsafe static void* FacNodeDelete(std._Fac_node* b, uint d)
 		{
-			Module1.vg(b);
+			Module1.FacNodeDtor(b);
 			if ((d & 1U) != 0U)
 			{
 				Module1.delete(b);
@@ -984,7 +986,7 @@ using Microsoft.Win32;
 		/// </summary>
 		internal unsafe static void FacetRegister(std.locale.facet* b)
 		{
-			if (Module1.lc == null)
+			if (Module1._Fac_head == null)
 			{
 				Module1._AtModuleExit_m(&Module1._Fac_tidy_m);
 			}
@@ -995,7 +997,7 @@ using Microsoft.Win32;
 			{
 				if (ptr != null)
 				{
-					*(int*)ptr = (int)Module1.lc;
+					*(int*)ptr = (int)Module1._Fac_head;
 					*(int*)((byte*)ptr + 4) = (int)b;
 					ptr2 = ptr;
 					flag = true;
@@ -1013,7 +1015,7 @@ using Microsoft.Win32;
 					Module1.delete(ptr);
 				}
 			}
-			Module1.lc = ptr2;
+			Module1._Fac_head = ptr2;
 		}
 
 		[SpecialName]
@@ -1046,20 +1048,20 @@ using Microsoft.Win32;
 		internal unsafe static void SetLockObject(object value)
 		{
 			Module1.lockHandle = (void*)0;
-			Module1.vo(value);
+			Module1.StoreLockObject(value);
 		}
 
 		[DebuggerStepThrough]
 		[return: MarshalAs(UnmanagedType.U1)]
 		internal static bool IsLockInitialized()
 		{
-			return Module1.vp() != null;
+			return Module1.GetLockObject() != null;
 		}
 
 		/// <summary>
 		/// The lock is reference counted. The first call creates the object and sets the count to 0
-		/// before the increment, and every call must be matched by CloseLock or ReleaseLock. vq
-		/// runs when the count returns to 0.
+		/// before the increment, and every call must be matched by CloseLock or ReleaseLock.
+		/// FreeLockHandle runs when the count returns to 0.
 		/// </summary>
 		[DebuggerStepThrough]
 		internal unsafe static void InitializeLock()
@@ -1068,7 +1070,7 @@ using Microsoft.Win32;
 			{
 				object value = new object();
 				Module1.lockHandle = (void*)0;
-				Module1.vo(value);
+				Module1.StoreLockObject(value);
 				Module1.lockRefCount = 0;
 			}
 			Module1.lockRefCount++;
@@ -1080,20 +1082,20 @@ using Microsoft.Win32;
 			Module1.lockRefCount--;
 			if (Module1.lockRefCount == 0)
 			{
-				Module1.vq();
+				Module1.FreeLockHandle();
 			}
 		}
 
 		[DebuggerStepThrough]
 		internal static void Lock()
 		{
-			Monitor.Enter(Module1.vp());
+			Monitor.Enter(Module1.GetLockObject());
 		}
 
 		[DebuggerStepThrough]
 		internal static void Unlock()
 		{
-			Monitor.Exit(Module1.vp());
+			Monitor.Exit(Module1.GetLockObject());
 		}
 
 		[DebuggerStepThrough]
@@ -1103,7 +1105,7 @@ using Microsoft.Win32;
 			bool result = false;
 			if (Module1.IsLockInitialized())
 			{
-				Monitor.Enter(Module1.vp());
+				Monitor.Enter(Module1.GetLockObject());
 				result = true;
 			}
 			return result;
@@ -1116,7 +1118,7 @@ using Microsoft.Win32;
 			bool result = false;
 			if (Module1.IsLockInitialized())
 			{
-				Monitor.Exit(Module1.vp());
+				Monitor.Exit(Module1.GetLockObject());
 				result = true;
 			}
 			return result;
@@ -1136,14 +1138,15 @@ using Microsoft.Win32;
 			Module1.lockRefCount--;
 			if (Module1.lockRefCount == 0)
 			{
-				Module1.vq();
+				Module1.FreeLockHandle();
 			}
 		}
 
 		/// <summary>
-		/// 128 bytes gives 32 four-byte function pointer slots, and mn records that capacity. Begin
-		/// and end start equal, which marks the list as empty. The pointer is stored encoded, so
-		/// readers must decode it. Returns 1 on success and 0 when the lock is unavailable.
+		/// 128 bytes gives 32 four-byte function pointer slots, and __exit_list_size records that
+		/// capacity. Begin and end start equal, which marks the list as empty. The pointer is
+		/// stored encoded, so readers must decode it. Returns 1 on success and 0 when the lock is
+		/// unavailable.
 		/// </summary>
 		[DebuggerStepThrough]
 		internal unsafe static int _initatexit_m()
@@ -1154,9 +1157,9 @@ using Microsoft.Win32;
 			if (flag2)
 			{
 				IntPtr ptr = Marshal.AllocHGlobal(128);
-				Module1.mo = (delegate*<void>*)Module1._encode_pointer(ptr.ToPointer());
-				Module1.mp = Module1.mo;
-				Module1.mn = 32U;
+				Module1.__onexitbegin_m = (delegate*<void>*)Module1._encode_pointer(ptr.ToPointer());
+				Module1.__onexitend_m = Module1.__onexitbegin_m;
+				Module1.__exit_list_size = 32U;
 				result = 1;
 			}
 			return result;
@@ -1183,7 +1186,7 @@ using Microsoft.Win32;
 		[DebuggerStepThrough]
 		internal static ModuleHandle GetThisModuleHandle()
 		{
-			return typeof(c.ThisModule).Module.ModuleHandle;
+			return typeof(crt.ThisModule).Module.ModuleHandle;
 		}
 
 		/// <summary>
@@ -1300,31 +1303,31 @@ using Microsoft.Win32;
 		/// The list keeps a sentinel node whose pointer is at offset 20. begin is the sentinel's
 		/// next node, and end is the sentinel itself.
 		/// </summary>
-		internal unsafe static std.ec.ee* ListBegin(std.ec* b, std.ec.ee* d)
+		internal unsafe static std.list.iterator* ListBegin(std.list* b, std.list.iterator* d)
 		{
-			Module1.IteratorCtor(d, *Module1.NextNode((std.eo._Node*)(*(int*)((byte*)b + 20))), b);
-			std.ec.ee* result = d;
+			Module1.IteratorCtor(d, *Module1.NextNode((std._List_val._Node*)(*(int*)((byte*)b + 20))), b);
+			std.list.iterator* result = d;
 			return result;
 		}
 
-		internal unsafe static std.ec.ed* ListBegin(std.ec* b, std.ec.ed* d)
+		internal unsafe static std.list.const_iterator* ListBegin(std.list* b, std.list.const_iterator* d)
 		{
-			Module1.ConstIteratorCtor(d, *Module1.NextNode((std.eo._Node*)(*(int*)((byte*)b + 20))), b);
-			std.ec.ed* result = d;
+			Module1.ConstIteratorCtor(d, *Module1.NextNode((std._List_val._Node*)(*(int*)((byte*)b + 20))), b);
+			std.list.const_iterator* result = d;
 			return result;
 		}
 
-		internal unsafe static std.ec.ee* ListEnd(std.ec* b, std.ec.ee* d)
+		internal unsafe static std.list.iterator* ListEnd(std.list* b, std.list.iterator* d)
 		{
-			Module1.IteratorCtor(d, (std.eo._Node*)(*(int*)((byte*)b + 20)), b);
-			std.ec.ee* result = d;
+			Module1.IteratorCtor(d, (std._List_val._Node*)(*(int*)((byte*)b + 20)), b);
+			std.list.iterator* result = d;
 			return result;
 		}
 
-		internal unsafe static std.ec.ed* ListEnd(std.ec* b, std.ec.ed* d)
+		internal unsafe static std.list.const_iterator* ListEnd(std.list* b, std.list.const_iterator* d)
 		{
-			Module1.ConstIteratorCtor(d, (std.eo._Node*)(*(int*)((byte*)b + 20)), b);
-			std.ec.ed* result = d;
+			Module1.ConstIteratorCtor(d, (std._List_val._Node*)(*(int*)((byte*)b + 20)), b);
+			std.list.const_iterator* result = d;
 			return result;
 		}
 
@@ -1332,40 +1335,40 @@ using Microsoft.Win32;
 		/// All elements are freed first, then the sentinel's link slots, then the sentinel itself.
 		/// The head pointer is zeroed last.
 		/// </summary>
-		internal unsafe static void ListTidy(std.ec* b)
+		internal unsafe static void ListTidy(std.list* b)
 		{
 			Module1.ListClear(b);
-			Module1.NodePtrAllocatorDestroy((std.es*)((byte*)b + 12), Module1.NextNode((std.eo._Node*)(*(int*)((byte*)b + 20))));
-			Module1.NodePtrAllocatorDestroy((std.es*)((byte*)b + 12), Module1.PrevNode((std.eo._Node*)(*(int*)((byte*)b + 20))));
-			Module1.NodeAllocatorDeallocate((std.er*)((byte*)b + 8), (std.eo._Node*)(*(int*)((byte*)b + 20)), 1U);
+			Module1.NodePtrAllocatorDestroy((std.node_ptr_allocator*)((byte*)b + 12), Module1.NextNode((std._List_val._Node*)(*(int*)((byte*)b + 20))));
+			Module1.NodePtrAllocatorDestroy((std.node_ptr_allocator*)((byte*)b + 12), Module1.PrevNode((std._List_val._Node*)(*(int*)((byte*)b + 20))));
+			Module1.NodeAllocatorDeallocate((std.node_allocator*)((byte*)b + 8), (std._List_val._Node*)(*(int*)((byte*)b + 20)), 1U);
 			*(int*)((byte*)b + 20) = 0;
 		}
 
-		internal unsafe static std.eh* AllocatorCtor(std.eh* b)
+		internal unsafe static std.value_allocator* AllocatorCtor(std.value_allocator* b)
 		{
-			std.eh* result = b;
+			std.value_allocator* result = b;
 			return result;
 		}
 
 		[SpecialName]
-		internal unsafe static std.eh* AllocatorCtor(std.eh* b, std.eh* d)
+		internal unsafe static std.value_allocator* AllocatorCtor(std.value_allocator* b, std.value_allocator* d)
 		{
-			std.eh* result = b;
+			std.value_allocator* result = b;
 			return result;
 		}
 
 		/// <summary>
 		/// Node layout: the next link is at 0, the previous link at 4 and the GvCamInfo value at 8.
 		/// </summary>
-		internal unsafe static std.eo._Node** NextNode(std.eo._Node* _Pnode)
+		internal unsafe static std._List_val._Node** NextNode(std._List_val._Node* _Pnode)
 		{
-			std.eo._Node** result = (std.eo._Node**)_Pnode;
+			std._List_val._Node** result = (std._List_val._Node**)_Pnode;
 			return result;
 		}
 
-		internal unsafe static std.eo._Node** PrevNode(std.eo._Node* _Pnode)
+		internal unsafe static std._List_val._Node** PrevNode(std._List_val._Node* _Pnode)
 		{
-			std.eo._Node** result = (std.eo._Node**)((byte*)_Pnode + 4);
+			std._List_val._Node** result = (std._List_val._Node**)((byte*)_Pnode + 4);
 			return result;
 		}
 
@@ -1374,56 +1377,56 @@ using Microsoft.Win32;
 		/// is freed, so the list reads as empty during the loop. The next pointer is saved before
 		/// each node is freed.
 		/// </summary>
-		internal unsafe static void ListClear(std.ec* b)
+		internal unsafe static void ListClear(std.list* b)
 		{
-			std.eo._Node* ptr = *Module1.NextNode((std.eo._Node*)(*(int*)((byte*)b + 20)));
-			*(int*)Module1.NextNode((std.eo._Node*)(*(int*)((byte*)b + 20))) = *(int*)((byte*)b + 20);
-			*(int*)Module1.PrevNode((std.eo._Node*)(*(int*)((byte*)b + 20))) = *(int*)((byte*)b + 20);
+			std._List_val._Node* ptr = *Module1.NextNode((std._List_val._Node*)(*(int*)((byte*)b + 20)));
+			*(int*)Module1.NextNode((std._List_val._Node*)(*(int*)((byte*)b + 20))) = *(int*)((byte*)b + 20);
+			*(int*)Module1.PrevNode((std._List_val._Node*)(*(int*)((byte*)b + 20))) = *(int*)((byte*)b + 20);
 			*(int*)((byte*)b + 24) = 0;
-			while (ptr != (std.eo._Node*)(*(int*)((byte*)b + 20)))
+			while (ptr != (std._List_val._Node*)(*(int*)((byte*)b + 20)))
 			{
-				std.eo._Node* ptr2 = *Module1.NextNode(ptr);
-				Module1.NodeAllocatorDestroy((std.er*)((byte*)b + 8), ptr);
-				Module1.NodeAllocatorDeallocate((std.er*)((byte*)b + 8), ptr, 1U);
+				std._List_val._Node* ptr2 = *Module1.NextNode(ptr);
+				Module1.NodeAllocatorDestroy((std.node_allocator*)((byte*)b + 8), ptr);
+				Module1.NodeAllocatorDeallocate((std.node_allocator*)((byte*)b + 8), ptr, 1U);
 				ptr = ptr2;
 			}
 		}
 
-		internal unsafe static void AuxAllocatorDeallocate(std.eq* b, std._Aux_cont* _Ptr, uint count)
+		internal unsafe static void AuxAllocatorDeallocate(std.aux_allocator* b, std._Aux_cont* _Ptr, uint count)
 		{
 			Module1.delete(_Ptr);
 		}
 
-		internal unsafe static void NodeAllocatorDeallocate(std.er* b, std.eo._Node* _Ptr, uint count)
+		internal unsafe static void NodeAllocatorDeallocate(std.node_allocator* b, std._List_val._Node* _Ptr, uint count)
 		{
 			Module1.delete(_Ptr);
 		}
 
-		internal unsafe static std.eo._Node* NodeAllocatorAllocate(std.er* b, uint _Count)
+		internal unsafe static std._List_val._Node* NodeAllocatorAllocate(std.node_allocator* b, uint _Count)
 		{
-			std.eo._Node* result = Module1.xx(_Count, null);
+			std._List_val._Node* result = Module1.AllocateNodes(_Count, null);
 			return result;
 		}
 
-		internal unsafe static void NodePtrAllocatorConstruct(std.es* b, std.eo._Node** _Ptr, std.eo._Node** _Val)
+		internal unsafe static void NodePtrAllocatorConstruct(std.node_ptr_allocator* b, std._List_val._Node** _Ptr, std._List_val._Node** _Val)
 		{
 			Module1.ConstructNodePtr(_Ptr, _Val);
 		}
 
-		internal unsafe static void NodePtrAllocatorDestroy(std.es* b, std.eo._Node** _Ptr)
+		internal unsafe static void NodePtrAllocatorDestroy(std.node_ptr_allocator* b, std._List_val._Node** _Ptr)
 		{
 			Module1.DestroyNodePtr(_Ptr);
 		}
 
-		internal unsafe static std.ec.ee* IteratorCtor(std.ec.ee* b, std.eo._Node* _Pnode, std.ec* _Plist)
+		internal unsafe static std.list.iterator* IteratorCtor(std.list.iterator* b, std._List_val._Node* _Pnode, std.list* _Plist)
 		{
-			Module1.ConstIteratorCtor((std.ec.ed*)b, _Pnode, _Plist);
+			Module1.ConstIteratorCtor((std.list.const_iterator*)b, _Pnode, _Plist);
 			return b;
 		}
 
-		internal unsafe static std.ec.ed* ConstIteratorCtor(std.ec.ed* b, std.eo._Node* _Pnode, std.ec* _Plist)
+		internal unsafe static std.list.const_iterator* ConstIteratorCtor(std.list.const_iterator* b, std._List_val._Node* _Pnode, std.list* _Plist)
 		{
-			Module1.ConstIteratorBaseCtor((std.ev*)b);
+			Module1.ConstIteratorBaseCtor((std.const_iterator_base*)b);
 			*(int*)((byte*)b + 4) = (int)_Pnode;
 			if (_Plist == null)
 			{
@@ -1433,35 +1436,35 @@ using Microsoft.Win32;
 			return b;
 		}
 
-		internal unsafe static std.eo._Node* IteratorNode(std.ec.ed* b)
+		internal unsafe static std._List_val._Node* IteratorNode(std.list.const_iterator* b)
 		{
-			std.eo._Node* result = (std.eo._Node*)(*(int*)((byte*)b + 4));
+			std._List_val._Node* result = (std._List_val._Node*)(*(int*)((byte*)b + 4));
 			return result;
 		}
 
-		internal unsafe static GvCamInfo* NodeValue(std.eo._Node* _Pnode)
+		internal unsafe static GvCamInfo* NodeValue(std._List_val._Node* _Pnode)
 		{
 			GvCamInfo* ptr = (GvCamInfo*)((byte*)_Pnode + 8);
 			return ptr;
 		}
 
-		internal unsafe static uint ListMaxSize(std.ec* b)
+		internal unsafe static uint ListMaxSize(std.list* b)
 		{
-			uint result = Module1.ValueAllocatorMaxSize((std.eh*)((byte*)b + 16));
+			uint result = Module1.ValueAllocatorMaxSize((std.value_allocator*)((byte*)b + 16));
 			return result;
 		}
 
-		internal unsafe static void ValueAllocatorConstruct(std.eh* b, GvCamInfo* _Ptr, GvCamInfo* _Val)
+		internal unsafe static void ValueAllocatorConstruct(std.value_allocator* b, GvCamInfo* _Ptr, GvCamInfo* _Val)
 		{
-			Module1.yb(_Ptr, _Val);
+			Module1.GvCamInfoCopyCtor(_Ptr, _Val);
 		}
 
-		internal unsafe static void NodeAllocatorDestroy(std.er* b, std.eo._Node* _Ptr)
+		internal unsafe static void NodeAllocatorDestroy(std.node_allocator* b, std._List_val._Node* _Ptr)
 		{
 			Module1.DestroyNode(_Ptr);
 		}
 
-		internal unsafe static uint ValueAllocatorMaxSize(std.eh* b)
+		internal unsafe static uint ValueAllocatorMaxSize(std.value_allocator* b)
 		{
 			uint num = 119304647U;
 			uint result;
@@ -1476,35 +1479,35 @@ using Microsoft.Win32;
 			return result;
 		}
 
-		internal unsafe static std._Aux_cont* AuxAllocatorAllocate(std.eq* b, uint _Count)
+		internal unsafe static std._Aux_cont* AuxAllocatorAllocate(std.aux_allocator* b, uint _Count)
 		{
-			std._Aux_cont* result = Module1.ye(_Count, null);
+			std._Aux_cont* result = Module1.AllocateAuxConts(_Count, null);
 			return result;
 		}
 
-		internal unsafe static std.es* NodePtrAllocatorRebind(std.es* b, std.eh* d)
+		internal unsafe static std.node_ptr_allocator* NodePtrAllocatorRebind(std.node_ptr_allocator* b, std.value_allocator* d)
 		{
-			std.es* result = b;
+			std.node_ptr_allocator* result = b;
 			return result;
 		}
 
-		internal unsafe static void ConstructNodePtr(std.eo._Node** _Ptr, std.eo._Node** _Val)
+		internal unsafe static void ConstructNodePtr(std._List_val._Node** _Ptr, std._List_val._Node** _Val)
 		{
 			void* voidPtr = _Ptr;
-			std.eo._Node** ptr = (std.eo._Node**)Module1.@new(4U, voidPtr);
+			std._List_val._Node** ptr = (std._List_val._Node**)Module1.@new(4U, voidPtr);
 			if (ptr != null)
 			{
 				*(int*)ptr = *(int*)_Val;
 			}
 		}
 
-		internal unsafe static void DestroyNodePtr(std.eo._Node** _Ptr)
+		internal unsafe static void DestroyNodePtr(std._List_val._Node** _Ptr)
 		{
 		}
 
-		internal unsafe static std.er* NodeAllocatorRebind(std.er* b, std.eh* d)
+		internal unsafe static std.node_allocator* NodeAllocatorRebind(std.node_allocator* b, std.value_allocator* d)
 		{
-			std.er* result = b;
+			std.node_allocator* result = b;
 			return result;
 		}
 
@@ -1512,31 +1515,31 @@ using Microsoft.Win32;
 		/// Flag 0 runs the destructor only. The storage is released separately by
 		/// NodeAllocatorDeallocate.
 		/// </summary>
-		internal unsafe static void DestroyNode(std.eo._Node* _Ptr)
+		internal unsafe static void DestroyNode(std._List_val._Node* _Ptr)
 		{
 			Module1.NodeDelete(_Ptr, 0U);
 		}
 
-		internal unsafe static std.eq* AuxAllocatorRebind(std.eq* b, std.eh* d)
+		internal unsafe static std.aux_allocator* AuxAllocatorRebind(std.aux_allocator* b, std.value_allocator* d)
 		{
-			std.eq* result = b;
+			std.aux_allocator* result = b;
 			return result;
 		}
 
-		internal unsafe static sbyte* CheckedBase(std.eg* _It)
+		internal unsafe static sbyte* CheckedBase(std.string_iterator* _It)
 		{
 			std._Different_checked_iterator_base_type_tag tag = default(std._Different_checked_iterator_base_type_tag);
 			sbyte* result = Module1.CheckedBaseTagged(_It, tag);
 			return result;
 		}
 
-		internal unsafe static std.random_access_iterator_tag* IteratorCategoryRandomAccess(std.random_access_iterator_tag* b, std.eg* d, std.eg* e)
+		internal unsafe static std.random_access_iterator_tag* IteratorCategoryRandomAccess(std.random_access_iterator_tag* b, std.string_iterator* d, std.string_iterator* e)
 		{
 			std.random_access_iterator_tag* result = b;
 			return result;
 		}
 
-		internal unsafe static std.bidirectional_iterator_tag* IteratorCategoryBidirectional(std.bidirectional_iterator_tag* b, std.ec.ed* d)
+		internal unsafe static std.bidirectional_iterator_tag* IteratorCategoryBidirectional(std.bidirectional_iterator_tag* b, std.list.const_iterator* d)
 		{
 			std.bidirectional_iterator_tag* result = b;
 			return result;
@@ -1546,32 +1549,32 @@ using Microsoft.Win32;
 		/// The iterator must belong to a list and must not sit on the sentinel, because the
 		/// sentinel holds no value.
 		/// </summary>
-		internal unsafe static GvCamInfo* ConstIteratorDereference(std.ec.ed* b)
+		internal unsafe static GvCamInfo* ConstIteratorDereference(std.list.const_iterator* b)
 		{
 			if (!Module1.IteratorHasContainer((std._Iterator_base_aux*)b))
 			{
 				Module1._invalid_parameter_noinfo();
 			}
-			if (*(int*)((byte*)b + 4) == *(int*)((byte*)Module1.wh((std._Iterator_base_aux*)b) + 20))
+			if (*(int*)((byte*)b + 4) == *(int*)((byte*)Module1.IteratorGetContainer((std._Iterator_base_aux*)b) + 20))
 			{
 				Module1._invalid_parameter_noinfo();
 			}
-			GvCamInfo* result = Module1.NodeValue((std.eo._Node*)(*(int*)((byte*)b + 4)));
+			GvCamInfo* result = Module1.NodeValue((std._List_val._Node*)(*(int*)((byte*)b + 4)));
 			return result;
 		}
 
-		internal unsafe static std.ec.ed* ConstIteratorIncrement(std.ec.ed* b)
+		internal unsafe static std.list.const_iterator* ConstIteratorIncrement(std.list.const_iterator* b)
 		{
 			if (!Module1.IteratorHasContainer((std._Iterator_base_aux*)b))
 			{
 				Module1._invalid_parameter_noinfo();
 			}
-			if (*(int*)((byte*)b + 4) == *(int*)((byte*)Module1.wh((std._Iterator_base_aux*)b) + 20))
+			if (*(int*)((byte*)b + 4) == *(int*)((byte*)Module1.IteratorGetContainer((std._Iterator_base_aux*)b) + 20))
 			{
 				Module1._invalid_parameter_noinfo();
 			}
-			*(int*)((byte*)b + 4) = *(int*)Module1.NextNode((std.eo._Node*)(*(int*)((byte*)b + 4)));
-			std.ec.ed* result = b;
+			*(int*)((byte*)b + 4) = *(int*)Module1.NextNode((std._List_val._Node*)(*(int*)((byte*)b + 4)));
+			std.list.const_iterator* result = b;
 			return result;
 		}
 
@@ -1579,23 +1582,23 @@ using Microsoft.Win32;
 		/// The iterator steps back first and then rejects landing on the sentinel, so decrementing
 		/// begin is reported.
 		/// </summary>
-		internal unsafe static std.ec.ed* ConstIteratorDecrement(std.ec.ed* b)
+		internal unsafe static std.list.const_iterator* ConstIteratorDecrement(std.list.const_iterator* b)
 		{
 			if (!Module1.IteratorHasContainer((std._Iterator_base_aux*)b))
 			{
 				Module1._invalid_parameter_noinfo();
 			}
-			*(int*)((byte*)b + 4) = *(int*)Module1.PrevNode((std.eo._Node*)(*(int*)((byte*)b + 4)));
-			if (*(int*)((byte*)b + 4) == *(int*)((byte*)Module1.wh((std._Iterator_base_aux*)b) + 20))
+			*(int*)((byte*)b + 4) = *(int*)Module1.PrevNode((std._List_val._Node*)(*(int*)((byte*)b + 4)));
+			if (*(int*)((byte*)b + 4) == *(int*)((byte*)Module1.IteratorGetContainer((std._Iterator_base_aux*)b) + 20))
 			{
 				Module1._invalid_parameter_noinfo();
 			}
-			std.ec.ed* result = b;
+			std.list.const_iterator* result = b;
 			return result;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
-		internal unsafe static bool ConstIteratorNotEqual(std.ec.ed* b, std.ec.ed* _Right)
+		internal unsafe static bool ConstIteratorNotEqual(std.list.const_iterator* b, std.list.const_iterator* _Right)
 		{
 			int num;
 			if (!Module1.ConstIteratorEqual(b, _Right))
@@ -1610,15 +1613,15 @@ using Microsoft.Win32;
 			return result;
 		}
 
-		internal unsafe static std.eg* StringIteratorAdvance(std.eg* b, int _Off)
+		internal unsafe static std.string_iterator* StringIteratorAdvance(std.string_iterator* b, int _Off)
 		{
-			Module1.yt((std.et*)b, _Off);
-			std.eg* result = b;
+			Module1.StringConstIteratorAdvance((std.string_const_iterator*)b, _Off);
+			std.string_iterator* result = b;
 			return result;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
-		internal unsafe static bool ConstIteratorEqual(std.ec.ed* b, std.ec.ed* _Right)
+		internal unsafe static bool ConstIteratorEqual(std.list.const_iterator* b, std.list.const_iterator* _Right)
 		{
 			// Both iterators must belong to the same list. Only then are their node pointers
 			// compared.
@@ -1639,19 +1642,19 @@ using Microsoft.Win32;
 			return result;
 		}
 
-		internal unsafe static sbyte* CheckedBaseTagged(std.eg* _It, std._Different_checked_iterator_base_type_tag tag)
+		internal unsafe static sbyte* CheckedBaseTagged(std.string_iterator* _It, std._Different_checked_iterator_base_type_tag tag)
 		{
 			sbyte* result = Module1.StringIteratorPointer(_It);
 			return result;
 		}
 
-		internal unsafe static sbyte* StringIteratorPointer(std.eg* b)
+		internal unsafe static sbyte* StringIteratorPointer(std.string_iterator* b)
 		{
 			sbyte* result = (sbyte*)(*(int*)((byte*)b + 4));
 			return result;
 		}
 
-		internal unsafe static GvCamInfo* IteratorDereference(std.ec.ee* b)
+		internal unsafe static GvCamInfo* IteratorDereference(std.list.iterator* b)
 		{
 			GvCamInfo* result = Module1.IteratorConstDereference(b);
 			return result;
@@ -1664,34 +1667,34 @@ using Microsoft.Win32;
 
 		internal unsafe static void ListNodesDtor(std.en* b)
 		{
-			Module1.ListValDtor((std.eo*)b);
+			Module1.ListValDtor((std._List_val*)b);
 		}
 
-		internal unsafe static void ListValDtor(std.eo* b)
+		internal unsafe static void ListValDtor(std._List_val* b)
 		{
-			Module1.wx((std.ep*)b);
+			Module1.ListBaseDtor((std.ep*)b);
 		}
 
-		internal unsafe static GvCamInfo* IteratorConstDereference(std.ec.ee* b)
+		internal unsafe static GvCamInfo* IteratorConstDereference(std.list.iterator* b)
 		{
-			GvCamInfo* result = Module1.ConstIteratorDereference((std.ec.ed*)b);
+			GvCamInfo* result = Module1.ConstIteratorDereference((std.list.const_iterator*)b);
 			return result;
 		}
 
-		internal unsafe static std.ec.ee* IteratorIncrement(std.ec.ee* b)
+		internal unsafe static std.list.iterator* IteratorIncrement(std.list.iterator* b)
 		{
-			Module1.ConstIteratorIncrement((std.ec.ed*)b);
-			std.ec.ee* result = b;
+			Module1.ConstIteratorIncrement((std.list.const_iterator*)b);
+			std.list.iterator* result = b;
 			return result;
 		}
 
-		internal unsafe static std.ev* ConstIteratorBaseCtor(std.ev* b)
+		internal unsafe static std.const_iterator_base* ConstIteratorBaseCtor(std.const_iterator_base* b)
 		{
-			Module1.IteratorBaseCtor((std.ew*)b);
+			Module1.IteratorBaseCtor((std.iterator_base*)b);
 			return b;
 		}
 
-		internal unsafe static std.ew* IteratorBaseCtor(std.ew* b)
+		internal unsafe static std.iterator_base* IteratorBaseCtor(std.iterator_base* b)
 		{
 			Module1.IteratorBaseAuxCtor((std._Iterator_base_aux*)b);
 			return b;
@@ -1700,7 +1703,7 @@ using Microsoft.Win32;
 		/// <summary>
 		/// Bit 0 of d chooses whether the memory is also freed after the destructor runs.
 		/// </summary>
-		internal unsafe static void* NodeDelete(std.eo._Node* b, uint d)
+		internal unsafe static void* NodeDelete(std._List_val._Node* b, uint d)
 		{
 			Module1.NodeDtor(b);
 			if ((d & 1U) != 0U)
@@ -1711,14 +1714,14 @@ using Microsoft.Win32;
 			return result;
 		}
 
-		internal unsafe static void NodeDtor(std.eo._Node* b)
+		internal unsafe static void NodeDtor(std._List_val._Node* b)
 		{
 			Module1.GvCamInfoDtor((GvCamInfo*)((byte*)b + 8));
 		}
 
 		internal unsafe static void GvCamInfoDtor(GvCamInfo* b)
 		{
-			Module1.aag((std.ah*)b);
+			Module1.StringDtor((std.@string*)b);
 		}
 
 		/// <summary>
@@ -1776,18 +1779,18 @@ using Microsoft.Win32;
 
 		internal static void mc_set_debug(int debug)
 		{
-			Module1.pp = debug;
+			Module1._debug = debug;
 		}
 
 		internal static int mc_get_debug()
 		{
-			int result = Module1.pp;
+			int result = Module1._debug;
 			return result;
 		}
 
 		internal static void mc_set_syslog(int syslog)
 		{
-			Module1.pq = syslog;
+			Module1._syslog = syslog;
 		}
 
 		/// <summary>
@@ -1830,7 +1833,7 @@ using Microsoft.Win32;
 			{
 				*(int*)ptr = (int)o_type;
 				*(int*)((byte*)ptr + 12) = 1;
-				*(int*)((byte*)ptr + 4) = Module1.qy;
+				*(int*)((byte*)ptr + 4) = Module1.json_object_generic_delete_fn;
 				result = ptr;
 			}
 			return result;
@@ -1933,7 +1936,7 @@ using Microsoft.Win32;
 			}
 			else
 			{
-				*(int*)((byte*)ptr + 8) = Module1.qx;
+				*(int*)((byte*)ptr + 8) = Module1.json_object_boolean_to_json_string_fn;
 				*(byte*)((byte*)ptr + 24) = b;
 				result = ptr;
 			}
@@ -2007,7 +2010,7 @@ using Microsoft.Win32;
 			}
 			else
 			{
-				*(int*)((byte*)ptr + 8) = Module1.qw;
+				*(int*)((byte*)ptr + 8) = Module1.json_object_int_to_json_string_fn;
 				*(int*)((byte*)ptr + 24) = i;
 				result = ptr;
 			}
@@ -2024,7 +2027,7 @@ using Microsoft.Win32;
 			}
 			else
 			{
-				*(int*)((byte*)ptr + 8) = Module1.qv;
+				*(int*)((byte*)ptr + 8) = Module1.json_object_double_to_json_string_fn;
 				*(double*)((byte*)ptr + 24) = d;
 				result = ptr;
 			}
@@ -2050,8 +2053,8 @@ using Microsoft.Win32;
 			}
 			else
 			{
-				*(int*)((byte*)ptr + 4) = Module1.rc;
-				*(int*)((byte*)ptr + 8) = Module1.rd;
+				*(int*)((byte*)ptr + 4) = Module1.json_object_string_delete_fn;
+				*(int*)((byte*)ptr + 8) = Module1.json_object_string_to_json_string_fn;
 				*(int*)((byte*)ptr + 24) = (int)Module1.strdup(s);
 				result = ptr;
 			}
@@ -2071,8 +2074,8 @@ using Microsoft.Win32;
 			}
 			else
 			{
-				*(int*)((byte*)ptr + 4) = Module1.rc;
-				*(int*)((byte*)ptr + 8) = Module1.rd;
+				*(int*)((byte*)ptr + 4) = Module1.json_object_string_delete_fn;
+				*(int*)((byte*)ptr + 8) = Module1.json_object_string_to_json_string_fn;
 				*(int*)((byte*)ptr + 24) = (int)Module1.strndup(s, (uint)len);
 				result = ptr;
 			}

@@ -5,30 +5,30 @@ using System.Runtime.InteropServices;
 // runtime (msvcrt, msvcp90, json-c), so here they are plain opaque structs.
 namespace std
 {
-	internal struct ah { }
+	internal struct @string { }
 	internal struct bd { }
-	internal struct di { }
+	internal struct wstring { }
 	internal struct ds { }
-	internal struct ec
+	internal struct list
 	{
-		internal struct ed { }
-		internal struct ee { }
+		internal struct const_iterator { }
+		internal struct iterator { }
 	}
-	internal struct eg { }
-	internal struct eh { }
+	internal struct string_iterator { }
+	internal struct value_allocator { }
 	internal struct em { }
 	internal struct en { }
-	internal struct eo
+	internal struct _List_val
 	{
 		internal struct _Node { }
 	}
 	internal struct ep { }
-	internal struct eq { }
-	internal struct er { }
-	internal struct es { }
-	internal struct et { }
-	internal struct ev { }
-	internal struct ew { }
+	internal struct aux_allocator { }
+	internal struct node_allocator { }
+	internal struct node_ptr_allocator { }
+	internal struct string_const_iterator { }
+	internal struct const_iterator_base { }
+	internal struct iterator_base { }
 	internal struct exception { }
 	internal struct logic_error { }
 	internal struct runtime_error { }
@@ -47,7 +47,7 @@ namespace std
 	internal struct _Different_checked_iterator_base_type_tag { }
 }
 
-namespace c
+namespace crt
 {
 	internal struct LanguageSupport { }
 	internal struct Progress
@@ -62,7 +62,7 @@ namespace c
 	internal struct ThisModule { }
 }
 
-internal struct h { }
+internal struct gcroot { }
 internal enum __enative_startup_state
 {
 	__uninitialized,
