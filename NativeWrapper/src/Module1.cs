@@ -1030,9 +1030,8 @@ using Microsoft.Win32;
 		[DebuggerStepThrough]
 		internal unsafe static ValueType GetLockHandle()
 		{
-			bool flag = Module1.lockHandle != null;
 			ValueType result;
-			if (flag)
+			if (Module1.lockHandle != null)
 			{
 				IntPtr o = new IntPtr(Module1.lockHandle);
 				result = (ValueType)GCHandle.FromIntPtr(o);
@@ -1151,10 +1150,8 @@ using Microsoft.Win32;
 		[DebuggerStepThrough]
 		internal unsafe static int _initatexit_m()
 		{
-			bool flag = true;
 			int result = 0;
-			bool flag2 = Module1.InitializeLockAndCheck() == flag;
-			if (flag2)
+			if (Module1.InitializeLockAndCheck())
 			{
 				IntPtr ptr = Marshal.AllocHGlobal(128);
 				Module1.__onexitbegin_m = (delegate*<void>*)Module1._encode_pointer(ptr.ToPointer());
@@ -1171,9 +1168,7 @@ using Microsoft.Win32;
 		[DebuggerStepThrough]
 		internal unsafe static int _initatexit_app_domain()
 		{
-			bool flag = true;
-			bool flag2 = Module1.InitializeLockAndCheck() == flag;
-			if (flag2)
+			if (Module1.InitializeLockAndCheck())
 			{
 				IntPtr ptr = Marshal.AllocHGlobal(128);
 				Module1.__onexitbegin_app_domain = (delegate*<void>*)Module1._encode_pointer(ptr.ToPointer());
@@ -1254,49 +1249,19 @@ using Microsoft.Win32;
 		[return: MarshalAs(UnmanagedType.U1)]
 		internal unsafe static bool IteratorSameContainer(std._Iterator_base_aux* b, std._Iterator_base_aux* _Other)
 		{
-			int num;
-			if (*(int*)b == *(int*)_Other)
-			{
-				num = 1;
-			}
-			else
-			{
-				num = 0;
-			}
-			bool result = num != 0;
-			return result;
+			return *(int*)b == *(int*)_Other;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		internal unsafe static bool IteratorHasContainer(std._Iterator_base_aux* b)
 		{
-			int num;
-			if (*(int*)b != 0)
-			{
-				num = 1;
-			}
-			else
-			{
-				num = 0;
-			}
-			bool result = num != 0;
-			return result;
+			return *(int*)b != 0;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		internal unsafe static bool SecureIteratorHasContainer(std._Iterator_base_secure* b)
 		{
-			int num;
-			if (*(int*)b != 0)
-			{
-				num = 1;
-			}
-			else
-			{
-				num = 0;
-			}
-			bool result = num != 0;
-			return result;
+			return *(int*)b != 0;
 		}
 
 		/// <summary>
@@ -1600,17 +1565,7 @@ using Microsoft.Win32;
 		[return: MarshalAs(UnmanagedType.U1)]
 		internal unsafe static bool ConstIteratorNotEqual(std.list.const_iterator* b, std.list.const_iterator* _Right)
 		{
-			int num;
-			if (!Module1.ConstIteratorEqual(b, _Right))
-			{
-				num = 1;
-			}
-			else
-			{
-				num = 0;
-			}
-			bool result = num != 0;
-			return result;
+			return !Module1.ConstIteratorEqual(b, _Right);
 		}
 
 		internal unsafe static std.string_iterator* StringIteratorAdvance(std.string_iterator* b, int _Off)
@@ -1629,17 +1584,7 @@ using Microsoft.Win32;
 			{
 				Module1._invalid_parameter_noinfo();
 			}
-			int num;
-			if (*(int*)((byte*)b + 4) == *(int*)((byte*)_Right + 4))
-			{
-				num = 1;
-			}
-			else
-			{
-				num = 0;
-			}
-			bool result = num != 0;
-			return result;
+			return *(int*)((byte*)b + 4) == *(int*)((byte*)_Right + 4);
 		}
 
 		internal unsafe static sbyte* CheckedBaseTagged(std.string_iterator* _It, std._Different_checked_iterator_base_type_tag tag)
@@ -1844,17 +1789,7 @@ using Microsoft.Win32;
 		/// </summary>
 		internal unsafe static int json_object_is_type(json_object* jso, json_type type)
 		{
-			int num;
-			if (*(int*)jso == (int)type)
-			{
-				num = 1;
-			}
-			else
-			{
-				num = 0;
-			}
-			int result = num;
-			return result;
+			return *(int*)jso == (int)type ? 1 : 0;
 		}
 
 		internal unsafe static json_type json_object_get_type(json_object* jso)
@@ -2238,8 +2173,7 @@ using Microsoft.Win32;
 		{
 			json_tokener* ptr = Module1.json_tokener_new();
 			json_object* ptr2 = Module1.json_tokener_parse_ex(ptr, str, -1);
-			bool flag = *(int*)((byte*)ptr + 24) != 0;
-			if (flag)
+			if (*(int*)((byte*)ptr + 24) != 0)
 			{
 				ptr2 = (json_object*)(-*(int*)((byte*)ptr + 24));
 			}
@@ -2269,8 +2203,7 @@ using Microsoft.Win32;
 				}
 				uint num3 = num2;
 				sbyte* ptr = (sbyte*)Module1.malloc(num3 + 1U);
-				bool flag = ptr != null;
-				if (flag)
+				if (ptr != null)
 				{
 					Module1.memcpy(ptr, str, num3);
 					*(sbyte*)((byte*)ptr + (int)num3) = 0;
@@ -2298,16 +2231,14 @@ using Microsoft.Win32;
 			else
 			{
 				int num = Module1._open(filename, 769, 420);
-				bool flag = num < 0;
-				if (flag)
+				if (num < 0)
 				{
 					result = -1;
 				}
 				else
 				{
 					sbyte* ptr = Module1.json_object_to_json_string(obj);
-					bool flag2 = ptr == null;
-					if (flag2)
+					if (ptr == null)
 					{
 						Module1.close(num);
 						result = -1;
@@ -2321,8 +2252,7 @@ using Microsoft.Win32;
 						while (num3 < num2)
 						{
 							int num4 = Module1.write(num, (void*)((byte*)ptr + (int)num3), num2 - num3);
-							bool flag3 = num4 < 0;
-							if (flag3)
+							if (num4 < 0)
 							{
 								Module1.close(num);
 								result = -1;
@@ -2349,17 +2279,7 @@ using Microsoft.Win32;
 
 		internal unsafe static int lh_ptr_equal(void* k1, void* k2)
 		{
-			int num;
-			if (k1 == k2)
-			{
-				num = 1;
-			}
-			else
-			{
-				num = 0;
-			}
-			int result = num;
-			return result;
+			return k1 == k2 ? 1 : 0;
 		}
 
 		/// <summary>
@@ -2381,17 +2301,7 @@ using Microsoft.Win32;
 
 		internal unsafe static int lh_char_equal(void* k1, void* k2)
 		{
-			int num;
-			if (Module1.strcmp((sbyte*)k1, (sbyte*)k2) == 0)
-			{
-				num = 1;
-			}
-			else
-			{
-				num = 0;
-			}
-			int result = num;
-			return result;
+			return Module1.strcmp((sbyte*)k1, (sbyte*)k2) == 0 ? 1 : 0;
 		}
 
 		/// <summary>
@@ -2474,8 +2384,7 @@ using Microsoft.Win32;
 				*(int*)((byte*)ptr + 8) = 32;
 				*(int*)((byte*)ptr + 4) = 0;
 				*(int*)ptr = (int)Module1.malloc((uint)(*(int*)((byte*)ptr + 8)));
-				bool flag = *(int*)ptr == 0;
-				if (flag)
+				if (*(int*)ptr == 0)
 				{
 					Module1.free(ptr);
 					result = null;
