@@ -1815,7 +1815,7 @@ using Microsoft.Win32;
 		}
 
 		/// <summary>
-		/// A null object or one of any type other than 4 gives null.
+		/// A null object or one of any type other than json_type_object gives null.
 		/// </summary>
 		internal unsafe static lh_table* json_object_get_object(json_object* jso)
 		{
@@ -1824,7 +1824,7 @@ using Microsoft.Win32;
 			{
 				result = null;
 			}
-			else if (*(int*)jso != 4)
+			else if (*(int*)jso != (int)json_type.json_type_object)
 			{
 				result = null;
 			}
@@ -1879,8 +1879,8 @@ using Microsoft.Win32;
 		}
 
 		/// <summary>
-		/// Type 1 reads the stored byte. A double or int (types 2 and 3) is true when nonzero. A
-		/// string (type 6) is true when non-empty. A null object and every other type give 0.
+		/// A boolean reads the stored byte. A double or int is true when nonzero. A string is true
+		/// when non-empty. A null object and every other type give 0.
 		/// </summary>
 		internal unsafe static byte json_object_get_boolean(json_object* jso)
 		{
@@ -1891,13 +1891,12 @@ using Microsoft.Win32;
 			}
 			else
 			{
-				int num = *(int*)jso;
-				switch (num)
+				switch ((json_type)(*(int*)jso))
 				{
-				case 1:
+				case json_type.json_type_boolean:
 					result = *(byte*)((byte*)jso + 24);
 					break;
-				case 2:
+				case json_type.json_type_double:
 					if (*(double*)((byte*)jso + 24) != 0.0)
 					{
 						result = 1;
@@ -1907,7 +1906,7 @@ using Microsoft.Win32;
 						result = 0;
 					}
 					break;
-				case 3:
+				case json_type.json_type_int:
 					if (*(int*)((byte*)jso + 24) != 0)
 					{
 						result = 1;
@@ -1917,7 +1916,7 @@ using Microsoft.Win32;
 						result = 0;
 					}
 					break;
-				case 6:
+				case json_type.json_type_string:
 					if (Module1.strlen((sbyte*)(*(int*)((byte*)jso + 24))) != 0U)
 					{
 						result = 1;
@@ -2028,7 +2027,7 @@ using Microsoft.Win32;
 			{
 				result = null;
 			}
-			else if (*(int*)jso != 6)
+			else if (*(int*)jso != (int)json_type.json_type_string)
 			{
 				result = Module1.json_object_to_json_string(jso);
 			}
@@ -2055,7 +2054,7 @@ using Microsoft.Win32;
 		}
 
 		/// <summary>
-		/// A null object or one of any type other than 5 gives null.
+		/// A null object or one of any type other than json_type_array gives null.
 		/// </summary>
 		internal unsafe static array_list* json_object_get_array(json_object* jso)
 		{
@@ -2064,7 +2063,7 @@ using Microsoft.Win32;
 			{
 				result = null;
 			}
-			else if (*(int*)jso != 5)
+			else if (*(int*)jso != (int)json_type.json_type_array)
 			{
 				result = null;
 			}
