@@ -353,21 +353,21 @@ namespace GvDownloader
             string strDeadRule = String.Format("{0:0000}{1:00}{2:00}", deadTime.Year, deadTime.Month, deadTime.Day);
             UInt64 recovery_dtVal = UInt64.Parse(strDeadRule);
 
-            // DIR/{YEAR}/*.* ...
+            // DIR/{IP}/{CAM}/{DATE} ...
             bool isDirDeleted = false;
-            // Expected layout: root / year / date / dated folder. Only the third level is compared
-            // and deleted.
-            foreach (DirectoryInfo diYear in _GetDirectories(rootDir))
+            // Expected layout: root / ip / camNN or audNN / dated folder. Only the third level is
+            // compared and deleted.
+            foreach (DirectoryInfo diDevice in _GetDirectories(rootDir))
             {
-                if (!diYear.Exists)
+                if (!diDevice.Exists)
                     continue;
 
                 if (m_recycleStopEvent.WaitOne(0))
                     break;
 
-                foreach (DirectoryInfo diDate in _GetDirectories(diYear))
+                foreach (DirectoryInfo diCamera in _GetDirectories(diDevice))
                 {
-                    foreach (DirectoryInfo diTarget in _GetDirectories(diDate))
+                    foreach (DirectoryInfo diTarget in _GetDirectories(diCamera))
                     {
                         if (!diTarget.Exists)
                             continue;
@@ -380,7 +380,7 @@ namespace GvDownloader
                             continue;
                         }
                         // This break leaves only the innermost loop. The outer loop checks the
-                        // event again at the next year folder.
+                        // event again at the next device folder.
                         if (m_recycleStopEvent.WaitOne(0))
                             break;
                         if (dirDateVal < recovery_dtVal)
@@ -523,17 +523,17 @@ namespace GvDownloader
             // Removes third-level folders left with no files and no subfolders after the deletions
             // above.
             DirectoryInfo di = new DirectoryInfo(deadFolderPath);
-            foreach (DirectoryInfo diDate in _GetDirectories(di))
+            foreach (DirectoryInfo diDevice in _GetDirectories(di))
             {
-                if (!diDate.Exists)
+                if (!diDevice.Exists)
                     continue;
 
                 if(m_recycleStopEvent.WaitOne(0))
                     break;
 
-                foreach (DirectoryInfo diTarget in _GetDirectories(diDate))
+                foreach (DirectoryInfo diCamera in _GetDirectories(diDevice))
                 {
-                    foreach (DirectoryInfo diChild in _GetDirectories(diTarget))
+                    foreach (DirectoryInfo diChild in _GetDirectories(diCamera))
                     {
                         try
                         {
